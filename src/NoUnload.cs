@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class NoUnload : MonoBehaviour {
+
+	// Use this for initialization
+	void Awake () {
+        DontDestroyOnLoad(this.gameObject.transform.gameObject);
+	}
+}

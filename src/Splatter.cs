@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class Splatter : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}
