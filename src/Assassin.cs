@@ -21,6 +21,7 @@ public class Assassin : Enemy
 
     protected override void Update()
     {
+        base.Update();
         if (_waiting)
         {
             float distance = (transform.position.x - Player.GetInstance().transform.position.x);

@@ -330,7 +330,7 @@ public class GameLogic : FiniteStateMachine<GameLogic.State> {
   }
 
   public int GetCurrency() {
-    return 999999888;
+    return _currencyCollected;
   }
 
   public void AddCurrency(int offset) {

@@ -294,7 +294,7 @@ public class Ground : RibbonGenerator
 					_remainingSpawns--;
 				} else {
 					int minSpawn = Mathf.Max(1, spawnable.MinConsecutiveSpawns);
-					int maxSpawn = Mathf.Max(minSpawn, spawnable.MinConsecutiveSpawns);
+					int maxSpawn = Mathf.Max(minSpawn, spawnable.MaxConsecutiveSpawns);
 					_remainingSpawns = Random.Range(minSpawn, maxSpawn+1);
 					_remainingSpawns--;
 				}

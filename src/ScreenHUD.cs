@@ -130,7 +130,7 @@ public class ScreenHUD : ScreenBase
             UITweener tweener = Points[i].PointBubble.GetComponent<UITweener>();
             if (Points[i].Target != null && tweener.enabled)
             {
-                Vector3 v = UIController.GetInstance().TransformGameWorldPositionToUIScreenPosition(Points[i].Target.transform.position);
+                Vector3 v = UIController.GetInstance().TransformGameWorldPositionToUIScreenPosition(Points[i].Target.transform.position, true);
                 Points[i].PointBubble.transform.position = v;
             }
         }
@@ -239,7 +239,7 @@ public class ScreenHUD : ScreenBase
             if (tweener.enabled == false)
             {
                 Points[i].Target = target;
-                Vector3 v = UIController.GetInstance().TransformGameWorldPositionToUIScreenPosition(target.transform.position);
+                Vector3 v = UIController.GetInstance().TransformGameWorldPositionToUIScreenPosition(target.transform.position, true);
                 Points[i].PointBubble.transform.position = v;
                 if (score > 0)
                 {

@@ -88,7 +88,7 @@ public class ScreenMain : ScreenBase
             primed = true;
         }
 
-        if (Keyboard.ProcessKeyboard(Keyboard.Event.TEXT_COMMITTED))
+        if (Keyboard.ProcessKeyboard(16))
         {
             GameState.GetInstance().PlayerName = Keyboard.GetText();
             Keyboard.CloseKeyboard();

@@ -350,7 +350,7 @@ public class ScreenResults : ScreenBase
 	void ActionRestart()
 	{
 		InputManager.DisableInputs();
-		TransitionForward();
+		TransitionForward(string.Empty);
 	}
 
 	void ActionQuit()

@@ -145,7 +145,7 @@ public class ScreenOptions : ScreenBase
 
     private void DoRateGame(bool value)
     {
-        RateThisAppManager.RateThisApp();
+        if (value) RateThisAppManager.RateThisApp();
     }
 
     private void DoResetGame(bool value)

@@ -82,8 +82,8 @@ public class WarpLightning : DoomwheelUpgrade
             Enemy[] allEnemies = EnemyManager.GetInstance().GetAll();
             for (int i = 0; i < allEnemies.Length; i++)
             {
-                // Only enemies whose IsAlive returns false are considered as targets.
-                if (allEnemies[i].IsAlive())
+                // Only enemies that are alive are considered as targets.
+                if (!allEnemies[i].IsAlive())
                 {
                     continue;
                 }

@@ -1,0 +1,47 @@
+// Stand-in for NGUI's NGUITools and RealTime: adding UI children, the sound volume setting, one-shot sounds, unscaled time.
+using UnityEngine;
+
+public static class NGUITools
+{
+    // Kept in PlayerPrefs "Sound".
+    public static float soundVolume
+    {
+        get { return PlayerPrefs.GetFloat("Sound", 1f); }
+        set { PlayerPrefs.SetFloat("Sound", value); }
+    }
+
+    // A copy of prefab under parent, at its origin and on its layer. Awake and OnEnable run in the call, Start later.
+    public static GameObject AddChild(GameObject parent, GameObject prefab)
+    {
+        GameObject go = Object.Instantiate(prefab);
+        go.name = prefab.name;
+        if (parent != null)
+        {
+            Transform t = go.transform;
+            t.parent = parent.transform;
+            t.localPosition = Vector3.zero;
+            t.localRotation = Quaternion.identity;
+            t.localScale = Vector3.one;
+            go.layer = parent.layer;
+        }
+        return go;
+    }
+
+    // The clip goes to an AudioSource at the listener; nothing is heard here. None when silent or there is no listener.
+    public static AudioSource PlaySound(AudioClip clip, float volume)
+    {
+        if (clip == null || volume * soundVolume < 0.01f) return null;
+        AudioListener listener = Object.FindObjectOfType<AudioListener>();
+        if (listener == null) return null;
+        AudioSource source = listener.GetComponent<AudioSource>();
+        if (source == null) source = listener.gameObject.AddComponent<AudioSource>();
+        return source;
+    }
+}
+
+// Time that runs on while Time.timeScale is 0.
+public static class RealTime
+{
+    public static float time { get { return Time.realtimeSinceStartup; } }
+    public static float deltaTime { get { return Time.unscaledDeltaTime; } }
+}
