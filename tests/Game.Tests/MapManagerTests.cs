@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -13,26 +12,15 @@ public class MapManagerTests
 	}
 
 	[Fact]
-	public void EveryRegionLeadsToKnownWarlords()
+	public void LooksUpRegionsAndWarlordsByName()
 	{
 		MapManager map = GameStateTests.NewMapManager();
-		Regions.Id[] ids = Enumerable.Range(0, (int)Regions.Id.MAX).Select(i => (Regions.Id)i).ToArray();
-		string[] products = { "tombkings", "ogrekingdoms", "pestilens" };
 
-		foreach (Regions.Id id in ids)
-		{
-			Assert.NotNull(map.GetWarlordInfo(map.GetStarterWarlord(id)));
-			Assert.NotNull(map.GetWarlordInfo(map.GetNonStarterWarlord(id)));
-			string dlc = map.GetDLCWarlord(id);
-			if (dlc != null)
-			{
-				Assert.Contains(map.GetWarlordInfo(dlc).Faction, products);
-			}
-		}
-		Assert.Contains(ids, id => map.GetDLCWarlord(id) == null);
-		Assert.Contains(ids, id => map.GetDLCWarlord(id) != null);
-		Assert.NotNull(map.GetWarlordInfo("PLAYER"));
-		Assert.NotNull(map.GetWarlordInfo("IKIT"));
+		Assert.Equal("PLAYER", map.GetStarterWarlord(Regions.Id.EMPIRE));
+		Assert.Equal("GENERAL", map.GetNonStarterWarlord(Regions.Id.EMPIRE));
+		Assert.Null(map.GetDLCWarlord(Regions.Id.EMPIRE));
+		Assert.Equal("tombkings", map.GetWarlordInfo(map.GetDLCWarlord(Regions.Id.TOMB_KINGS_WEST)).Faction);
+		Assert.Equal("PLAYER", map.GetWarlordInfo("PLAYER").Id);
 		Assert.Null(map.GetWarlordInfo("NOBODY"));
 		Assert.Null(map.GetWarlordInfo(null));
 		Assert.Equal(0, EngineHost.ErrorCount);

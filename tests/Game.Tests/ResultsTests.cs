@@ -58,7 +58,7 @@ public class ResultsTests : PlayTest
     }
 
     [Fact]
-    public void AchievementsAreNotReportedWhileSignedOut()
+    public void DistanceMilestoneIsSkippedQuietlyWhileSignedOut()
     {
         BootToMainMenu();
         Die(8100f);

@@ -38,6 +38,7 @@ public class RunTests : PlayTest
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
+    // A piece a level scene would hold: an inactive template when it has no parent, else a part of one.
     static GameObject Part(string name, GameObject parent, params System.Type[] types)
     {
         GameObject part = new GameObject(name);
