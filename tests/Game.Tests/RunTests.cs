@@ -92,6 +92,42 @@ public class RunTests : PlayTest
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
+    // A spawnable's run of back-to-back spawns reaches past its minimum of one: once the first actor
+    // is out and no new run can start, the next block still gets one (a run of one comes once in a million).
+    // The stand-in's raycasts find no ground, so each actor logs that; no error count is checked here.
+    [Fact]
+    public void GroundSpawnsRunsLongerThanTheMinimum()
+    {
+        BootToMainMenu();
+        StartRun();
+        GameObject block = Part("Block", null, typeof(GeneratedBlock));
+        GeneratedBlock generated = block.GetComponent<GeneratedBlock>();
+        generated.oTopMesh = Part("Top", block, typeof(MeshFilter), typeof(MeshCollider));
+        generated.oSideMesh = Part("Side", block, typeof(MeshFilter), typeof(MeshCollider));
+        generated.oFrontMesh = Part("Front", block, typeof(MeshFilter));
+        generated.oBackMesh = Part("Back", block, typeof(MeshFilter));
+        generated.oDecorations = new GameObject[0];
+        GameObject actor = Part("Actor", null, typeof(DespawnDistance), typeof(Spawnable));
+        actor.GetComponent<Spawnable>().MaxConsecutiveSpawns = 1000000;
+        GameObject pool = Part("Pool", null, typeof(ObjectPool));
+        pool.tag = "ObjectPool";
+        pool.GetComponent<ObjectPool>().objectPrefabs = new[] { block, actor };
+        pool.SetActive(true);
+        Ground ground = Part("Ground", null, typeof(Ground)).GetComponent<Ground>();
+        ground.oLibrary = new[] { block };
+        ground.oActorLists = new[] { new ActorList { Range = new Vector2(float.MinValue, -1f), Actors = new[] { actor } } };
+        ground.MaxSpacing = 0f;
+        ground.EnemyChance = 1f;
+        ground.gameObject.SetActive(true);
+        Boot.Wait(1f / 30f);
+        Assert.Single(Object.FindObjectsOfType<Spawnable>());
+
+        ground.EnemyChance = 0f;
+        Roll(0.5f);
+        Assert.Equal(2, ground.GetComponentsInChildren<Block>().Length);
+        Assert.Equal(2, Object.FindObjectsOfType<Spawnable>().Length);
+    }
+
     [Fact]
     public void SmashingAnEnemyScoresCountsTheKillAndShowsABubble()
     {
@@ -106,6 +142,23 @@ public class RunTests : PlayTest
         Assert.Equal(1, GameLogic.GetInstance().GetTotalKills());
         string look = Boot.Look();
         Assert.Contains("50", look);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void SmashingAnAssassinThrowsScoresAndCountsIt()
+    {
+        BootToMainMenu();
+        StartRun();
+        Assassin assassin = PlaceEnemy<Assassin>("assassin", Vector3.right * 6f);
+        assassin.transform.parent.gameObject.AddComponent<Rigidbody>();
+        Touch(assassin);
+        Roll(0.1f);
+
+        Assert.False(assassin.IsAlive());
+        Assert.NotEqual(Vector3.zero, assassin.velocity);
+        Assert.Equal(50, Wheel.Score);
+        Assert.Equal(1, GameLogic.GetInstance().GetTotalKills());
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
