@@ -57,11 +57,10 @@ public class RunTests : PlayTest
         return part;
     }
 
-    [Fact]
-    public void GroundLaysBlocksAheadAndPoolsThoseBehind()
+    // A level's ground as a scene would hold it: a block template, the level's pool of blocks and actors, and the
+    // Ground (still inactive) laying those blocks with the given actors.
+    static Ground LevelGround(ActorList[] actorLists, params GameObject[] actors)
     {
-        BootToMainMenu();
-        StartRun();
         GameObject block = Part("Block", null, typeof(GeneratedBlock));
         GeneratedBlock generated = block.GetComponent<GeneratedBlock>();
         generated.oTopMesh = Part("Top", block, typeof(MeshFilter), typeof(MeshCollider));
@@ -71,13 +70,23 @@ public class RunTests : PlayTest
         generated.oDecorations = new GameObject[0];
         GameObject pool = Part("Pool", null, typeof(ObjectPool));
         pool.tag = "ObjectPool";
-        pool.GetComponent<ObjectPool>().objectPrefabs = new[] { block };
+        pool.GetComponent<ObjectPool>().objectPrefabs = new[] { block }.Concat(actors).ToArray();
         pool.SetActive(true);
-        GameObject ground = Part("Ground", null, typeof(Ground));
-        ground.GetComponent<Ground>().oLibrary = new[] { block };
-        ground.GetComponent<Ground>().oActorLists = new ActorList[0];
-        ground.GetComponent<Ground>().MaxSpacing = 0f;
-        ground.SetActive(true);
+        Ground ground = Part("Ground", null, typeof(Ground)).GetComponent<Ground>();
+        ground.oLibrary = new[] { block };
+        ground.oActorLists = actorLists;
+        ground.MaxSpacing = 0f;
+        return ground;
+    }
+
+    [Fact]
+    public void GroundLaysBlocksAheadAndPoolsThoseBehind()
+    {
+        BootToMainMenu();
+        StartRun();
+        Ground ground = LevelGround(new ActorList[0]);
+        ground.gameObject.SetActive(true);
+        ObjectPool pool = GameObject.FindGameObjectWithTag("ObjectPool").GetComponent<ObjectPool>();
         float start = Wheel.X;
         Roll(6);
 
@@ -88,7 +97,7 @@ public class RunTests : PlayTest
         Assert.True(blocks[1].transform.position.x + blocks[1].Width >= Wheel.X + 10f);
         // Five blocks rolled over, three ever made: those behind went back to the pool and came out again.
         Assert.True(Wheel.X - start > 80f);
-        Assert.Equal(3, pool.GetComponent<ObjectPool>().pooledObjects[0].Count + blocks.Length);
+        Assert.Equal(3, pool.pooledObjects[0].Count + blocks.Length);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -100,23 +109,9 @@ public class RunTests : PlayTest
     {
         BootToMainMenu();
         StartRun();
-        GameObject block = Part("Block", null, typeof(GeneratedBlock));
-        GeneratedBlock generated = block.GetComponent<GeneratedBlock>();
-        generated.oTopMesh = Part("Top", block, typeof(MeshFilter), typeof(MeshCollider));
-        generated.oSideMesh = Part("Side", block, typeof(MeshFilter), typeof(MeshCollider));
-        generated.oFrontMesh = Part("Front", block, typeof(MeshFilter));
-        generated.oBackMesh = Part("Back", block, typeof(MeshFilter));
-        generated.oDecorations = new GameObject[0];
         GameObject actor = Part("Actor", null, typeof(DespawnDistance), typeof(Spawnable));
         actor.GetComponent<Spawnable>().MaxConsecutiveSpawns = 1000000;
-        GameObject pool = Part("Pool", null, typeof(ObjectPool));
-        pool.tag = "ObjectPool";
-        pool.GetComponent<ObjectPool>().objectPrefabs = new[] { block, actor };
-        pool.SetActive(true);
-        Ground ground = Part("Ground", null, typeof(Ground)).GetComponent<Ground>();
-        ground.oLibrary = new[] { block };
-        ground.oActorLists = new[] { new ActorList { Range = new Vector2(float.MinValue, -1f), Actors = new[] { actor } } };
-        ground.MaxSpacing = 0f;
+        Ground ground = LevelGround(new[] { new ActorList { Range = new Vector2(float.MinValue, -1f), Actors = new[] { actor } } }, actor);
         ground.EnemyChance = 1f;
         ground.gameObject.SetActive(true);
         Boot.Wait(1f / 30f);
