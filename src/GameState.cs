@@ -105,11 +105,6 @@ public class GameState : BaseManager
 		ReadyToComplete();
 	}
 	
-	public override void CompleteInitialization()
-	{
-		base.CompleteInitialization();
-	}
-	
 	// ---------------------------------------------------------------------------
 	// ---------------------------------------------------------------------------
 	// Saving
@@ -184,11 +179,10 @@ public class GameState : BaseManager
 		}, false);
 	}
 	
-	// Takes the newest stored state, saves it and tells the listeners
+	// Takes the newest stored state and tells the listeners
 	public static void InstallNewerCloudState()
 	{
 		_instance.LoadLocally();
-		_instance.SaveLocally();
 	}
 	
 	// ---------------------------------------------------------------------------

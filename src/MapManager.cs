@@ -56,14 +56,6 @@ public class MapManager : BaseManager
 	}
 	
 	// ---------------------------------------------------------------------------
-	// CompleteInitialization
-	
-	public override void CompleteInitialization()
-	{
-		base.CompleteInitialization();
-	}
-	
-	// ---------------------------------------------------------------------------
 	// Regions
 	
 	// The warlord who holds the region when it is unlocked
@@ -81,8 +73,7 @@ public class MapManager : BaseManager
 	// The warlord a DLC brings to the region, null when the region has none
 	public string GetDLCWarlord(Regions.Id region)
 	{
-		string warlord = _regions.List[region.ToString()].WarlordDLC;
-		return string.IsNullOrEmpty(warlord) ? null : warlord;
+		return _regions.List[region.ToString()].WarlordDLC;
 	}
 	
 	// ---------------------------------------------------------------------------
@@ -91,11 +82,8 @@ public class MapManager : BaseManager
 	// The warlord's data, null for an unknown warlord
 	public Warlords.WarlordInfo GetWarlordInfo(string id)
 	{
-		Warlords.WarlordInfo info = null;
-		if(id != null)
-		{
-			_warlords.List.TryGetValue(id, out info);
-		}
+		Warlords.WarlordInfo info;
+		_warlords.List.TryGetValue(id, out info);
 		return info;
 	}
 	

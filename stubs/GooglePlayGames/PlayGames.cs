@@ -10,8 +10,8 @@ namespace GooglePlayGames.BasicApi
 
     public class LeaderboardScoreData
     {
-        public bool Valid { get; internal set; }
-        public IScore[] Scores { get; internal set; } = new IScore[0];
+        public bool Valid { get; }
+        public IScore[] Scores { get; } = new IScore[0];
     }
 }
 

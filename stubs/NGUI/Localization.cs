@@ -32,7 +32,6 @@ public static class Localization
 
     static int Column(string name)
     {
-        if (name == null || Texts == null) return -1; // (Texts loads the file)
         return Array.FindIndex(mLanguages, l => string.Equals(l, name, StringComparison.OrdinalIgnoreCase));
     }
 

@@ -27,16 +27,8 @@ public static class NGUITools
         return go;
     }
 
-    // The clip goes to an AudioSource at the listener; nothing is heard here. None when silent or there is no listener.
-    public static AudioSource PlaySound(AudioClip clip, float volume)
-    {
-        if (clip == null || volume * soundVolume < 0.01f) return null;
-        AudioListener listener = Object.FindObjectOfType<AudioListener>();
-        if (listener == null) return null;
-        AudioSource source = listener.GetComponent<AudioSource>();
-        if (source == null) source = listener.gameObject.AddComponent<AudioSource>();
-        return source;
-    }
+    // A one-shot would play at the listener; nothing is heard here and no scene holds a listener, so no source plays it.
+    public static AudioSource PlaySound(AudioClip clip, float volume) { return null; }
 }
 
 // Time that runs on while Time.timeScale is 0.

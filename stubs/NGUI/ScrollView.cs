@@ -46,8 +46,8 @@ public class SpringPanel : MonoBehaviour
 {
     public delegate void OnFinished();
 
-    public Vector3 target;
-    public float strength = 10f;
+    Vector3 target;
+    float strength;
     public OnFinished onFinished;
 
     // Springs go's scroll view toward pos over the next frames.

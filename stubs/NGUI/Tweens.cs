@@ -92,16 +92,8 @@ public class EventDelegate
     public MonoBehaviour target;
     public string methodName;
 
-    public EventDelegate() { }
-
-    public EventDelegate(MonoBehaviour target, string methodName)
-    {
-        this.target = target;
-        this.methodName = methodName;
-    }
-
     // The target's own method, else the same-named one on another script of its object (prefab data names objects).
-    public void Execute()
+    internal void Execute()
     {
         if (target == null || string.IsNullOrEmpty(methodName)) return;
         foreach (MonoBehaviour mb in Scripts())
@@ -120,7 +112,7 @@ public class EventDelegate
         foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>()) if (mb != target) yield return mb;
     }
 
-    public static void Execute(List<EventDelegate> list)
+    internal static void Execute(List<EventDelegate> list)
     {
         if (list == null) return;
         foreach (EventDelegate d in list.ToArray()) if (d != null) d.Execute();

@@ -1,5 +1,4 @@
 // Stand-in for NGUI's UICamera: no device input; delivers UI messages by name to a target object, or to fallThrough.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -25,7 +24,6 @@ public class UICamera : MonoBehaviour
     public static int currentTouchID = -1;
 
     static GameObject mHover, mSelected;
-    static readonly Dictionary<int, MouseOrTouch> mTouches = new Dictionary<int, MouseOrTouch>();
 
     // The game's cameras are set up for touch.
     public static ControlScheme currentScheme { get { return ControlScheme.Touch; } }
@@ -59,13 +57,8 @@ public class UICamera : MonoBehaviour
         if (listeners != null) listeners(go, state);
     }
 
-    // Never null: a touch is made when asked for.
-    public static MouseOrTouch GetTouch(int id, bool createIfMissing)
-    {
-        MouseOrTouch touch;
-        if (!mTouches.TryGetValue(id, out touch)) mTouches[id] = touch = new MouseOrTouch();
-        return touch;
-    }
+    // Never null. No device moves a touch, so each stays at the screen's origin.
+    public static MouseOrTouch GetTouch(int id, bool createIfMissing) { return new MouseOrTouch(); }
 
     // Sends the message by name to go (to fallThrough when go is null); a receiver without a parameter takes it too.
     // Nothing is sent while ignoreAllEvents. The host's and tests' way of touching the UI.

@@ -4,8 +4,8 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-    [SerializeField] protected Color mColor = Color.white;
-    [SerializeField] protected int mWidth = 100;
+    [SerializeField] Color mColor = Color.white;
+    [SerializeField] int mWidth = 100;
     [SerializeField] protected int mHeight = 100;
 
     public Color color { get { return mColor; } set { mColor = value; } }

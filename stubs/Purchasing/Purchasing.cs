@@ -44,22 +44,17 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new ProductDefinition(id, type));
+            products.Add(new ProductDefinition(id));
             return this;
         }
     }
 
     public class ProductDefinition
     {
-        internal ProductDefinition(string id, ProductType type)
-        {
-            this.id = storeSpecificId = id;
-            this.type = type;
-        }
+        internal ProductDefinition(string id) { this.id = storeSpecificId = id; }
 
         public string id { get; private set; }
         public string storeSpecificId { get; private set; }
-        internal ProductType type { get; private set; }
     }
 
     public class ProductMetadata

@@ -60,13 +60,7 @@ namespace UnityEngine
         internal static void RunAll()
         {
             foreach (Coroutine c in running.ToArray())
-            {
-                if (c._done || c._frame == Time.frameCount) continue;
-                object wait = c._routine.Current;
-                Coroutine other = wait as Coroutine;
-                if (wait is WaitForSeconds && Time.time < c._resumeAt || other != null && !other._done) continue;
-                c.Step();
-            }
+                if (!c._done && c._frame != Time.frameCount && !(c._routine.Current is WaitForSeconds && Time.time < c._resumeAt)) c.Step();
             running.RemoveAll(c => c._done);
         }
 

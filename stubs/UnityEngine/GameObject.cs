@@ -137,7 +137,7 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
             foreach (Component c in components) if (type.IsInstanceOfType(c)) return c;
             return null;
@@ -164,7 +164,7 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInParent<T>()
+        internal T GetComponentInParent<T>()
         {
             for (Transform t = _transform; t != null; t = t.parent)
             {

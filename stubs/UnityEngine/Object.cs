@@ -79,19 +79,12 @@ namespace UnityEngine
         }
 
         // A GameObject (or a component's object) is copied with its children, components and serialized fields;
-        // references inside the copy point at the copies. Other objects are copied member by member.
+        // references inside the copy point at the copies.
         public static T Instantiate<T>(T original) where T : Object
         {
             if ((object)original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             Component comp = original as Component;
-            GameObject source = comp != null ? comp.go : original as GameObject;
-            if (source == null)
-            {
-                Object copy = (Object)((Object)original).MemberwiseClone();
-                copy.destroyed = false;
-                copy._name = original._name + "(Clone)";
-                return (T)copy;
-            }
+            GameObject source = comp != null ? comp.go : (GameObject)(Object)original;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject clone = Build(source, null, map);
             foreach (KeyValuePair<Object, Object> p in map)

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -10,7 +9,7 @@ namespace UnityEngine
     {
         readonly string _text;
 
-        public TextAsset(string text) { _text = text; }
+        internal TextAsset(string text) { _text = text; }
 
         public string text { get { return _text; } }
 
@@ -20,6 +19,7 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly string[] TextExtensions = { ".json", ".txt", ".csv", ".bytes" };
+        static readonly Type[] ArtTypes = { typeof(Material), typeof(Texture), typeof(Texture2D), typeof(AudioClip), typeof(Mesh) };
         static readonly Dictionary<string, Object> _loaded = new Dictionary<string, Object>();
         static Dictionary<string, string> _files;
 
@@ -65,11 +65,9 @@ namespace UnityEngine
                 foreach (string ext in TextExtensions)
                     if (asset == null && Files.TryGetValue(key + ext, out file))
                         asset = new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file) };
-            if (asset == null && (typeof(Material).IsAssignableFrom(systemTypeInstance) || typeof(Texture).IsAssignableFrom(systemTypeInstance)
-                || systemTypeInstance == typeof(AudioClip) || systemTypeInstance == typeof(Mesh)))
+            if (asset == null && Array.IndexOf(ArtTypes, systemTypeInstance) >= 0)
             {
-                asset = (Object)(systemTypeInstance.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(systemTypeInstance)
-                    : RuntimeHelpers.GetUninitializedObject(systemTypeInstance));
+                asset = (Object)Activator.CreateInstance(systemTypeInstance);
                 asset.name = path.Substring(path.LastIndexOf('/') + 1);
             }
             if (asset != null) _loaded[systemTypeInstance.FullName + ":" + key] = asset;

@@ -7,7 +7,6 @@ namespace UnityEngine.SceneManagement
 
     public struct Scene
     {
-        public string name { get; internal set; }
         public int buildIndex { get; internal set; }
     }
 
@@ -18,8 +17,8 @@ namespace UnityEngine.SceneManagement
         // Whoever builds the scenes' content listens here (the host).
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
-        public static void LoadScene(int sceneBuildIndex) { _pending = new Scene { name = "", buildIndex = sceneBuildIndex }; }
-        public static void LoadScene(string sceneName) { _pending = new Scene { name = sceneName, buildIndex = -1 }; }
+        public static void LoadScene(int sceneBuildIndex) { _pending = new Scene { buildIndex = sceneBuildIndex }; }
+        public static void LoadScene(string sceneName) { _pending = new Scene { buildIndex = -1 }; }
 
         // Root objects not kept by DontDestroyOnLoad are destroyed, then the new scene is announced.
         internal static void Flush()

@@ -3,22 +3,20 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float _timeScale = 1f;
-
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         internal static int frameCount { get; private set; }
 
-        public static float timeScale { get { return _timeScale; } set { _timeScale = value; } }
+        public static float timeScale { get; set; } = 1f;
 
         internal static void Advance(float dt)
         {
             frameCount++;
             unscaledDeltaTime = dt;
             realtimeSinceStartup += dt;
-            deltaTime = dt * _timeScale;
+            deltaTime = dt * timeScale;
             time += deltaTime;
         }
 
@@ -26,7 +24,7 @@ namespace UnityEngine
         {
             time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
             frameCount = 0;
-            _timeScale = 1f;
+            timeScale = 1f;
         }
     }
 }

@@ -37,15 +37,17 @@ namespace UnityEngine
             get { return _parent == null ? _localScale : Mul(_parent.lossyScale, _localScale); }
         }
 
-        public Matrix4x4 worldToLocalMatrix { get { return LocalToWorld().inverse; } }
-
-        Matrix4x4 LocalToWorld()
+        // The map InverseTransformPoint makes, as a matrix.
+        public Matrix4x4 worldToLocalMatrix
         {
-            Matrix4x4 m = Matrix4x4.TRS(_localPosition, _localRotation, _localScale);
-            return _parent == null ? m : _parent.LocalToWorld() * m;
+            get
+            {
+                Vector3 o = InverseTransformPoint(Vector3.zero);
+                return new Matrix4x4(InverseTransformPoint(Vector3.right) - o, InverseTransformPoint(Vector3.up) - o, InverseTransformPoint(Vector3.forward) - o, o);
+            }
         }
 
-        public Vector3 TransformPoint(Vector3 p)
+        internal Vector3 TransformPoint(Vector3 p)
         {
             Vector3 q = _localPosition + _localRotation * Mul(_localScale, p);
             return _parent == null ? q : _parent.TransformPoint(q);

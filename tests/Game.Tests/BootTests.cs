@@ -66,12 +66,9 @@ public class BootTests : GameTest
         {
             Assert.Contains(button, look);
         }
-        Boot.Click("Options");
-        WaitForScreen(UIController.State.InOptions);
-        Boot.Click("Back");
-        WaitForScreen(UIController.State.InMainMenu);
-        Boot.Click("Back");
-        WaitForScreen(UIController.State.InTitle);
+        Go("Options", UIController.State.InOptions);
+        Go("Back", UIController.State.InMainMenu);
+        Go("Back", UIController.State.InTitle);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -80,8 +77,7 @@ public class BootTests : GameTest
     {
         BootToTitle(false);
         GameState.GetInstance().PlayerName = "Throt";
-        Boot.Click("Title");
-        WaitForScreen(UIController.State.InMainMenu);
+        Go("Title", UIController.State.InMainMenu);
 
         Boot.Click("Play");
         Boot.Wait(1);
@@ -106,8 +102,7 @@ public class BootTests : GameTest
     {
         BootToMainMenu();
         GameState.GetInstance().PlayerName = "Queek Headtaker the Warlord";
-        Boot.Click("Options");
-        WaitForScreen(UIController.State.InOptions);
+        Go("Options", UIController.State.InOptions);
         Boot.Click("PlayerName");
         Assert.Equal("Queek Headtaker ", GameState.GetInstance().PlayerName);
         Assert.Equal(0, EngineHost.ErrorCount);

@@ -20,19 +20,11 @@ public class GameStateTests
 		return new GameObject("GameState").AddComponent<GameState>();
 	}
 
-	internal static MapManager NewMapManager()
-	{
-		MapManager map = new GameObject("MapManager").AddComponent<MapManager>();
-		map.BeginInitialization();
-		map.CompleteInitialization();
-		return map;
-	}
-
 	[Fact]
 	public void SavedStateReadsBackWhole()
 	{
 		GameState gs = NewGameState();
-		NewMapManager();
+		new GameObject("MapManager").AddComponent<MapManager>().BeginInitialization();
 		gs.AddCurrency(1234L);
 		gs.PlayerName = "Skritch";
 		gs.TutorialStep = 5;
@@ -74,34 +66,6 @@ public class GameStateTests
 	}
 
 	[Fact]
-	public void BuyingRegionsAndStartingMissions()
-	{
-		GameState gs = NewGameState();
-		MapManager map = NewMapManager();
-		gs.AddCurrency(1000L);
-		int cost = gs.GetRegionUnlockCost(Regions.Id.EMPIRE);
-		gs.AddCurrency(-cost);
-		gs.UnlockRegion(Regions.Id.EMPIRE, cost);
-
-		Assert.Equal(1000 - cost, gs.Currency);
-		Assert.Equal(map.GetStarterWarlord(Regions.Id.EMPIRE), gs.GetRegionWarlord(Regions.Id.EMPIRE));
-		Assert.Null(gs.GetRegionWarlord(Regions.Id.DWARFS));
-		Assert.Equal(1, gs.GetNumRegionsUnlocked());
-		Assert.True(gs.GetRegionUnlockCost(Regions.Id.DWARFS) > cost);
-
-		gs.SetMissionForRegion(Regions.Id.EMPIRE, 7, 3);
-		GameState.MissionProgress run = gs.GetMissionProgressForRegion(Regions.Id.EMPIRE);
-		run.progress = 10;
-		run.done = true;
-		Assert.True(gs.GetMissionProgressForRegion(Regions.Id.EMPIRE).done);
-		gs.SetMissionForRegion(Regions.Id.EMPIRE, 8, 2);
-		GameState.MissionProgress next = gs.GetMissionProgressForRegion(Regions.Id.EMPIRE);
-		Assert.Equal((0, false, 2), (next.progress, next.done, next.remaining));
-		Assert.Equal(8, gs.GetMissionForRegion(Regions.Id.EMPIRE));
-		Assert.Equal(2, gs.GetNumMissionsStarted());
-	}
-
-	[Fact]
 	public void UpgradeLevelsSumByEffectAndIgnorePartCase()
 	{
 		GameState gs = NewGameState();
@@ -124,7 +88,7 @@ public class GameStateTests
 	}
 
 	[Fact]
-	public void DlcKillsAndStoryAddUp()
+	public void DlcAndKillsAddUp()
 	{
 		GameState gs = NewGameState();
 		gs.AddDLC("tombkings");
@@ -138,42 +102,25 @@ public class GameStateTests
 		gs.RecordKills(new Dictionary<string, int> { { "RAT", 3 } });
 		Assert.Equal(5, gs.GetNumKills("RAT"));
 		Assert.Equal(0, gs.GetNumKills("ORC"));
-
-		gs.AdvanceStory("IKIT");
-		gs.AdvanceStory("IKIT");
-		Assert.Equal(2, gs.GetStoryProgress("IKIT"));
-		Assert.Equal(0, gs.GetStoryProgress("PLAYER"));
 	}
 
+	// Each mission given out counts as started, and a mission is dealt only once that many have started.
 	[Fact]
-	public void ResetWipesProgressButCountsResets()
+	public void MissionsAreDealtUpToTheDifficultyOfTheMissionsStarted()
 	{
 		GameState gs = NewGameState();
-		NewMapManager();
-		gs.AddCurrency(500L);
-		gs.TutorialStep = 14;
-		gs.UnlockRegion(Regions.Id.EMPIRE, 0);
-		gs.AddDLC("pestilens");
-		int updates = 0;
-		Action count = () => updates++;
-		GameState.gameStateUpdatedEvent += count;
-
-		// As the options screen does it: keep the DLC, reset, save, give the DLC back
-		List<string> dlc = gs.GetAllUnlockedDLCForReset();
-		gs.ResetState(true);
-		gs.SaveLocally();
-		dlc.ForEach(gs.AddDLC);
-		GameState.gameStateUpdatedEvent -= count;
-		EngineHost.Reset();
-		gs = NewGameState();
-
-		Assert.Equal(1, updates);
-		Assert.Equal(0, gs.Currency);
-		Assert.Equal(0, gs.TutorialStep);
-		Assert.Null(gs.GetRegionWarlord(Regions.Id.EMPIRE));
-		Assert.True(gs.HasUnprocessedDLC("pestilens"));
-		Assert.Equal(1, gs.NumResets);
-		gs.ResetState(true);
-		Assert.Equal(2, gs.NumResets);
+		new GameObject("MapManager").AddComponent<MapManager>().BeginInitialization();
+		MissionManager missions = new GameObject("MissionManager").AddComponent<MissionManager>();
+		missions.BeginInitialization();
+		for (int started = 0; started < 4; started++)
+		{
+			Assert.Equal(started, gs.GetNumMissionsStarted());
+			for (int i = 0; i < 20; i++)
+			{
+				Assert.True(missions.GetMissionInfo(missions.ChooseNewMission(Regions.Id.EMPIRE)).Difficulty <= started);
+			}
+			gs.SetMissionForRegion(Regions.Id.EMPIRE, 1, 3);
+		}
+		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 }

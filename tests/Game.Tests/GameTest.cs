@@ -51,6 +51,11 @@ public abstract class GameTest : IDisposable
         get { return UIController.GetInstance().currentState; }
     }
 
+    protected static GameState Save
+    {
+        get { return GameState.GetInstance(); }
+    }
+
     // Runs frames one by one until the condition holds (fails after the given game time).
     protected static void WaitFor(Func<bool> done, float seconds = 10f)
     {
@@ -65,6 +70,30 @@ public abstract class GameTest : IDisposable
     protected static void WaitForScreen(UIController.State state)
     {
         WaitFor(() => State == state && InputManager.InputEnabled());
+    }
+
+    // Clicks the button and waits for the screen it leads to.
+    protected static void Go(string button, UIController.State state)
+    {
+        Assert.True(Boot.Click(button));
+        WaitForScreen(state);
+    }
+
+    // What the game logs while the action runs.
+    protected static string Logged(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return log.ToString();
     }
 
     // From the logo to the title screen; a returning player unless tutorialDone is false.
@@ -82,7 +111,6 @@ public abstract class GameTest : IDisposable
     protected static void BootToMainMenu(bool tutorialDone = true)
     {
         BootToTitle(tutorialDone);
-        Assert.True(Boot.Click("Title"));
-        WaitForScreen(UIController.State.InMainMenu);
+        Go("Title", UIController.State.InMainMenu);
     }
 }

@@ -6,11 +6,6 @@ using Xunit;
 // The map and the run, from the main menu: helpers shared by MapTests, RunTests and ResultsTests.
 public abstract class PlayTest : GameTest
 {
-    protected static GameState Save
-    {
-        get { return GameState.GetInstance(); }
-    }
-
     protected static Player Wheel
     {
         get { return Player.GetInstance(); }
@@ -24,8 +19,7 @@ public abstract class PlayTest : GameTest
     // Main menu's Play, then waits until the markers are done and closes the dialogues they open.
     protected static void OpenMap()
     {
-        Assert.True(Boot.Click("Play"));
-        WaitForScreen(UIController.State.InMap);
+        Go("Play", UIController.State.InMap);
         while (Object.FindObjectOfType<ScreenDialogues>() != null)
         {
             Boot.Click("Next");
@@ -118,8 +112,7 @@ public class MapTests : PlayTest
 
         Save.GetMissionProgressForRegion(Regions.Id.EMPIRE).done = true;
         int currency = Save.Currency;
-        Boot.Click("Back");
-        WaitForScreen(UIController.State.InMainMenu);
+        Go("Back", UIController.State.InMainMenu);
         OpenMap();
         Assert.Equal(currency + 13, Save.Currency);
         Assert.Equal(2, Save.GetMissionProgressForRegion(Regions.Id.EMPIRE).remaining);
@@ -158,6 +151,7 @@ public class MapTests : PlayTest
         Assert.Equal("NECROMANCER", Save.GetRegionWarlord(Regions.Id.VAMPIRE_COUNTS));
         Assert.Equal(3, Save.GetMissionProgressForRegion(Regions.Id.VAMPIRE_COUNTS).remaining);
         Assert.False(Marker(Regions.Id.VAMPIRE_COUNTS).IsRegionPurchasable());
+        Assert.True(Save.GetRegionUnlockCost(Regions.Id.DWARFS) > cost);
         Assert.Contains("VAMPIRE_COUNTS", File.ReadAllText(Path.Combine(Application.persistentDataPath, BaseManager.StateId)));
         Assert.Equal(0, EngineHost.ErrorCount);
     }
@@ -196,16 +190,14 @@ public class MapTests : PlayTest
         Save.UnlockRegion(Regions.Id.VAMPIRE_COUNTS, 0);
         Save.SetMissionForRegion(Regions.Id.VAMPIRE_COUNTS, 1, 1);
         Save.GetMissionProgressForRegion(Regions.Id.VAMPIRE_COUNTS).done = true;
-        Boot.Click("Back");
-        WaitForScreen(UIController.State.InMainMenu);
+        Go("Back", UIController.State.InMainMenu);
         OpenMap();
         Assert.Equal("PLAYER", Save.GetRegionWarlord(Regions.Id.VAMPIRE_COUNTS));
         Assert.Equal(1, Save.GetMissionProgressForRegion(Regions.Id.VAMPIRE_COUNTS).remaining);
         Assert.True(Marker(Regions.Id.DWARFS).IsRegionPurchasable());
 
         Save.NextRegionToTakeOver = Regions.Id.EMPIRE;
-        Boot.Click("Back");
-        WaitForScreen(UIController.State.InMainMenu);
+        Go("Back", UIController.State.InMainMenu);
         OpenMap();
         Assert.Equal("GENERAL", Save.GetRegionWarlord(Regions.Id.EMPIRE));
         Assert.Equal(Regions.Id.NONE, Save.NextRegionToTakeOver);

@@ -1,36 +1,18 @@
 using System;
-using System.IO;
 using System.Linq;
 using Assets.SimpleAndroidNotifications;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Xunit;
 
-// Jobs 32-38: sound, music, language, reset, credits, rating and sign-in from Options (and the map), reminders at boot.
+// Jobs 26 and 32-38: achievements, sound, music, language, reset, credits, rating and sign-in from Options (and the map),
+// reminders at boot.
 public class OptionsTests : PlayTest
 {
     static void OpenOptions()
     {
         BootToMainMenu();
-        Boot.Click("Options");
-        WaitForScreen(UIController.State.InOptions);
-    }
-
-    // What the game logs while the action runs.
-    static string Logged(Action action)
-    {
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return log.ToString();
+        Go("Options", UIController.State.InOptions);
     }
 
     [Fact]
@@ -52,12 +34,10 @@ public class OptionsTests : PlayTest
     public void LanguagePickedIsKept()
     {
         OpenOptions();
-        Boot.Click("Language");
-        WaitForScreen(UIController.State.InLanguage);
+        Go("Language", UIController.State.InLanguage);
         Boot.Click(Localization.Get("STR_LANGUAGE_FRENCH"));
         Assert.Equal("French", PlayerPrefs.GetString("Language"));
-        Boot.Click("Back");
-        WaitForScreen(UIController.State.InOptions);
+        Go("Back", UIController.State.InOptions);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -86,8 +66,7 @@ public class OptionsTests : PlayTest
     public void CreditsScrollTheirLocalizedLinesAndLinksOpenPages()
     {
         OpenOptions();
-        Boot.Click("Credits");
-        WaitForScreen(UIController.State.InCredits);
+        Go("Credits", UIController.State.InCredits);
         UILabel text = Object.FindObjectOfType<ScreenCredits>().oText;
         Assert.Contains(Version.Full + "\n", text.text);
         Assert.DoesNotContain("STR_", text.text);
@@ -96,8 +75,7 @@ public class OptionsTests : PlayTest
         Assert.True(text.transform.localPosition.y > y);
 
         Assert.Contains("OpenURL: " + ScreenCredits.Twitter, Logged(() => Boot.Click("Twitter")));
-        Boot.Click("Back");
-        WaitForScreen(UIController.State.InOptions);
+        Go("Back", UIController.State.InOptions);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 
@@ -143,10 +121,13 @@ public class OptionsTests : PlayTest
         Assert.Contains("Social sign in failed", Logged(() => BootToTitle()));
         Assert.False(Save.SocialIsSignedIn());
         Assert.DoesNotContain("[Yes]", Boot.Look());
-        Boot.Click("Title");
-        WaitForScreen(UIController.State.InMainMenu);
-        Boot.Click("Options");
-        WaitForScreen(UIController.State.InOptions);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void AchievementsSignInFirstWhileSignedOut()
+    {
+        OpenOptions();
         Assert.Contains("Social sign in failed", Logged(() => Boot.Click("GameServices")));
         Assert.Equal(0, EngineHost.ErrorCount);
     }

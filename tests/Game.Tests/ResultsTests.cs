@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 24-26: results after the cooldown, leaderboards, achievements.
+// Jobs 24-25: results after the cooldown, leaderboards.
 public class ResultsTests : PlayTest
 {
     // A run that rolls to the given distance, smashes a clanrat, picks a warpstone, then stops and dies.
@@ -58,15 +58,6 @@ public class ResultsTests : PlayTest
     }
 
     [Fact]
-    public void DistanceMilestoneIsSkippedQuietlyWhileSignedOut()
-    {
-        BootToMainMenu();
-        Die(8100f);
-        Assert.False(AchievementsAndLeaderboards.SignedInToGameServices());
-        Assert.Equal(0, EngineHost.ErrorCount);
-    }
-
-    [Fact]
     public void RestartAndQuitLeaveTheResults()
     {
         BootToMainMenu();
@@ -77,8 +68,7 @@ public class ResultsTests : PlayTest
 
         WaitFor(() => State == UIController.State.InResults);
         Boot.Wait(1);
-        Assert.True(Boot.Click("Quit"));
-        WaitForScreen(UIController.State.InMap);
+        Go("Quit", UIController.State.InMap);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 

@@ -103,6 +103,7 @@ public class RunTests : PlayTest
 
     // A spawnable's run of back-to-back spawns reaches past its minimum of one: once the first actor
     // is out and no new run can start, the next block still gets one (a run of one comes once in a million).
+    // Each actor's IObjectSpawner puts its rider where it stands.
     // The stand-in's raycasts find no ground, so each actor logs that; no error count is checked here.
     [Fact]
     public void GroundSpawnsRunsLongerThanTheMinimum()
@@ -110,12 +111,15 @@ public class RunTests : PlayTest
         BootToMainMenu();
         StartRun();
         GameObject actor = Part("Actor", null, typeof(DespawnDistance), typeof(Spawnable));
+        GameObject rider = Part("Rider", null, typeof(DespawnDistance));
         actor.GetComponent<Spawnable>().MaxConsecutiveSpawns = 1000000;
-        Ground ground = LevelGround(new[] { new ActorList { Range = new Vector2(float.MinValue, -1f), Actors = new[] { actor } } }, actor);
+        actor.AddComponent<ObjectSpawn>().Spawners = new[] { new ObjectSpawn.Spawner { oTransform = actor.transform, oPrefab = rider } };
+        Ground ground = LevelGround(new[] { new ActorList { Range = new Vector2(float.MinValue, -1f), Actors = new[] { actor } } }, actor, rider);
         ground.EnemyChance = 1f;
         ground.gameObject.SetActive(true);
         Boot.Wait(1f / 30f);
-        Assert.Single(Object.FindObjectsOfType<Spawnable>());
+        Spawnable first = Assert.Single(Object.FindObjectsOfType<Spawnable>());
+        Assert.Equal(first.transform.position, Object.FindObjectsOfType<DespawnDistance>().Single(d => d.name == "Rider").transform.position);
 
         ground.EnemyChance = 0f;
         Roll(0.5f);
@@ -305,8 +309,7 @@ public class RunTests : PlayTest
         BootToMainMenu();
         StartRun();
         Boot.Click("HudPause");
-        Boot.Click("Quit");
-        WaitForScreen(UIController.State.InMap);
+        Go("Quit", UIController.State.InMap);
 
         Assert.False(Wheel.gameObject.activeSelf);
         Assert.Null(Object.FindObjectOfType<ScreenHUD>());

@@ -20,22 +20,11 @@ public class StoreTests : GameTest
         base.Dispose();
     }
 
-    static GameState Save
-    {
-        get { return GameState.GetInstance(); }
-    }
-
-    static void OpenStore()
-    {
-        Boot.Click("Store");
-        WaitForScreen(UIController.State.InStore);
-    }
-
     [Fact]
     public void UnpaidPurchaseEndsInTheErrorPopup()
     {
         BootToMainMenu();
-        OpenStore();
+        Go("Store", UIController.State.InStore);
         Boot.Click(Localization.Get("STR_MTX_TOMB_KINGS"));
 
         Assert.Contains(Localization.Get("STR_PURCHASE_ERROR") + "\n" + PurchaseFailureReason.PaymentDeclined, Boot.Look());
@@ -51,7 +40,7 @@ public class StoreTests : GameTest
     {
         StandardPurchasingModule.payments = new PayingStore();
         BootToMainMenu();
-        OpenStore();
+        Go("Store", UIController.State.InStore);
         Boot.Click("BuyCurrency");
         Assert.Equal(System.Array.Find(PurchaseManager.Products, p => p.Identifier == PurchaseManager.kWarpstoneXXS).Quantity, Save.Currency);
         Assert.Contains(Localization.Get("STR_RESTORE_PURCHASES_TITLE"), Boot.Look());
@@ -60,9 +49,8 @@ public class StoreTests : GameTest
         Assert.True(Save.HasDLC(PurchaseManager.kOgreKingdoms));
         Boot.Click("No");
 
-        Boot.Click("Back");
-        WaitForScreen(UIController.State.InMainMenu);
-        OpenStore();
+        Go("Back", UIController.State.InMainMenu);
+        Go("Store", UIController.State.InStore);
         Assert.DoesNotContain(Localization.Get("STR_MTX_OGRE_KINGDOM"), Boot.Look());
         Assert.Contains(Localization.Get("STR_MTX_TOMB_KINGS"), Boot.Look());
         Assert.Equal(0, EngineHost.ErrorCount);
@@ -72,11 +60,10 @@ public class StoreTests : GameTest
     public void RestoreAsksFirstThenClosesTheOverlay()
     {
         BootToMainMenu();
-        Boot.Click("Options");
-        WaitForScreen(UIController.State.InOptions);
+        Go("Options", UIController.State.InOptions);
         Boot.Click("RestorePurchases");
         Assert.Contains("[Yes]", Boot.Look());
-        Boot.Click("Yes");
+        Assert.Contains("RestorePurchases", Logged(() => Boot.Click("Yes")));
 
         Assert.Null(GameObject.Find("MTX"));
         Assert.DoesNotContain("[Yes]", Boot.Look());

@@ -10,10 +10,8 @@ public class ThingsTests : GameTest
     {
         BootToMainMenu();
         GameState.GetInstance().RecordKills(new Dictionary<string, int> { { "clanrat", 3 } });
-        Boot.Click("Collection");
-        WaitForScreen(UIController.State.InThingsMenu);
-        Boot.Click("Skaven");
-        WaitForScreen(UIController.State.InThings);
+        Go("Collection", UIController.State.InThingsMenu);
+        Go("Skaven", UIController.State.InThings);
         ScreenThings screen = Object.FindObjectOfType<ScreenThings>();
         Assert.Equal(Localization.Get("STR_THING_CLANRAT"), screen.oThingName.text);
         Assert.Equal("3 " + Localization.Get("STR_KILLED_PLURAL"), screen.oNumKilled.text);
@@ -23,8 +21,7 @@ public class ThingsTests : GameTest
         Assert.Equal("???", screen.oNumKilled.text);
         Assert.Equal("assassin(Clone)", screen.oDisplayBase.transform.GetChild(0).name);
         Assert.Equal(1, screen.oDisplayBase.transform.childCount);
-        Boot.Click("Back");
-        WaitForScreen(UIController.State.InThingsMenu);
+        Go("Back", UIController.State.InThingsMenu);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 }

@@ -9,8 +9,7 @@ public class WorkshopTests : PlayTest
     {
         BootToMainMenu();
         Save.AddCurrency(currency);
-        Boot.Click("Workshop");
-        WaitForScreen(UIController.State.InWorkshop);
+        Go("Workshop", UIController.State.InWorkshop);
     }
 
     static WorkshopItem Item(string name)
@@ -29,8 +28,7 @@ public class WorkshopTests : PlayTest
         Assert.Equal(900, Save.Currency);
         Assert.Equal(1, Save.GetHighestUpgradeLevel("WHEEL"));
         Assert.Equal("200", Item("Wheel (II)").oPrice.text);
-        Boot.Click("Back");
-        WaitForScreen(UIController.State.InMainMenu);
+        Go("Back", UIController.State.InMainMenu);
         // WorkshopItem.OnBuildItem calls TutorialManager.BuyUpgrade, which logs an error for any purchase after the tutorial.
         Assert.Equal(1, EngineHost.ErrorCount);
     }
@@ -58,14 +56,12 @@ public class WorkshopTests : PlayTest
     {
         BootToMainMenu();
         Save.UnlockUpgrade(Upgrades.Load().List.First(u => u.Part == "WHEEL"), 2);
-        Boot.Click("Workshop");
-        WaitForScreen(UIController.State.InWorkshop);
+        Go("Workshop", UIController.State.InWorkshop);
         Boot.Click("Wheel (III)");
         Boot.Click("Level1");
         Assert.Equal(1, Save.GetUpgradeVisual(UIDoomWheel.Part.WHEEL));
         Assert.Equal("WheelWood1", Wheel.oVisuals.oBigWheel.oIntact.GetComponent<Renderer>().sharedMaterial.name);
-        Boot.Click("Back");
-        WaitForScreen(UIController.State.InMainMenu);
+        Go("Back", UIController.State.InMainMenu);
 
         StartRun();
         Wheel.AddDamage(110);

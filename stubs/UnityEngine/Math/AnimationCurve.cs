@@ -7,7 +7,7 @@ namespace UnityEngine
     {
         public float time, value, inTangent, outTangent;
 
-        public Keyframe(float time, float value, float inTangent, float outTangent)
+        internal Keyframe(float time, float value, float inTangent, float outTangent)
         {
             this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
         }
@@ -18,9 +18,9 @@ namespace UnityEngine
         // Sorted by time.
         public Keyframe[] keys = new Keyframe[0];
 
-        public AnimationCurve() { }
+        internal AnimationCurve() { }
 
-        public AnimationCurve(params Keyframe[] keys)
+        internal AnimationCurve(params Keyframe[] keys)
         {
             this.keys = (Keyframe[])keys.Clone();
             Array.Sort(this.keys, (a, b) => a.time.CompareTo(b.time));

@@ -5,7 +5,7 @@ namespace UnityEngine
     {
         Vector3 _origin, _direction;
 
-        public Ray(Vector3 origin, Vector3 direction) { _origin = origin; _direction = direction.normalized; }
+        internal Ray(Vector3 origin, Vector3 direction) { _origin = origin; _direction = direction.normalized; }
 
         public Vector3 origin { get { return _origin; } }
         public Vector3 direction { get { return _direction; } }
@@ -36,10 +36,9 @@ namespace UnityEngine
         }
     }
 
+    // Only passed to GUI.Label, which draws nothing.
     public struct Rect
     {
-        public float x, y, width, height;
-
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public Rect(float x, float y, float width, float height) { }
     }
 }

@@ -21,16 +21,12 @@ namespace UnityEngine
 
     public struct ContactPoint
     {
-        public ContactPoint(Vector3 normal) { this.normal = normal; }
-
         public Vector3 normal { get; }
     }
 
-    // Built by whoever delivers a collision (no simulation raises one).
+    // No simulation raises one.
     public class Collision
     {
-        public Collision(Collider collider, params ContactPoint[] contacts) { this.collider = collider; this.contacts = contacts; }
-
         public Collider collider { get; }
         public ContactPoint[] contacts { get; }
     }
@@ -48,8 +44,8 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
+        public Vector3 point { get; }
+        public Vector3 normal { get; }
     }
 
     public static class Physics

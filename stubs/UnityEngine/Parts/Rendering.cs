@@ -17,21 +17,16 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     }
 
+    // Shader properties only matter to drawing, so they are not kept.
     public class Shader : Object
     {
-        static readonly Dictionary<string, Color> _colors = new Dictionary<string, Color>();
-        static readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
-
-        public static void SetGlobalColor(string name, Color value) { _colors[name] = value; }
-        public static void SetGlobalFloat(string name, float value) { _floats[name] = value; }
+        public static void SetGlobalColor(string name, Color value) { }
+        public static void SetGlobalFloat(string name, float value) { }
     }
 
     public class Material : Object
     {
         public Color color = Color.white;
-
-        readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
-        readonly Dictionary<string, Vector2> _offsets = new Dictionary<string, Vector2>();
 
         public Material() { }
 
@@ -40,12 +35,10 @@ namespace UnityEngine
         {
             name = source.name + " (Instance)";
             color = source.color;
-            _floats = new Dictionary<string, float>(source._floats);
-            _offsets = new Dictionary<string, Vector2>(source._offsets);
         }
 
-        public void SetFloat(string name, float value) { _floats[name] = value; }
-        public void SetTextureOffset(string name, Vector2 value) { _offsets[name] = value; }
+        public void SetFloat(string name, float value) { }
+        public void SetTextureOffset(string name, Vector2 value) { }
     }
 
     public class Mesh : Object

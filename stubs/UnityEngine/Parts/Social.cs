@@ -23,11 +23,10 @@ namespace UnityEngine.SocialPlatforms
         long value { get; }
     }
 
+    // Nothing reads it: the platform is never signed in.
     public struct Range
     {
-        public int from, count;
-
-        public Range(int fromValue, int valueCount) { from = fromValue; count = valueCount; }
+        public Range(int fromValue, int valueCount) { }
     }
 
     public interface ILeaderboard
