@@ -34,7 +34,7 @@ public class GameState : BaseManager
 	class SaveData
 	{
 		public int Currency;
-		public string PlayerName = string.Empty;
+		public string PlayerName = DefaultName;	// a new game goes by the default name until the player gives one
 		public int TutorialStep;
 		public Regions.Id LastRegionPlayed = Regions.Id.NONE;
 		public Regions.Id NextRegionToTakeOver = Regions.Id.NONE;
@@ -55,6 +55,7 @@ public class GameState : BaseManager
 	// ---------------------------------------------------------------------------
 	
 	// Member Data
+	const string DefaultName = "Warlord";
 	private static GameState _instance;
 	private SaveData _data = new SaveData();
 	private Upgrades _upgrades;
@@ -209,7 +210,7 @@ public class GameState : BaseManager
 	
 	public string DefaultPlayerName
 	{
-		get { return "Warlord"; }
+		get { return DefaultName; }
 	}
 	
 	public int TutorialStep
