@@ -35,13 +35,18 @@ public static class Boot
         }
     }
 
-    // Press, release and click on the active object so named (else the active button labelled so), as a touch on it would.
+    // Press, release and click on the active object so named (else the active button labelled so), as a touch on it would;
+    // an object with no button of its own (a region on the map) is touched on the first button inside it.
     public static bool Click(string name)
     {
         GameObject go = GameObject.Find(name) ?? Labelled(name);
         if (go == null)
         {
             return false;
+        }
+        if (go.GetComponent<ButtonBase>() == null && go.GetComponentInChildren<ButtonBase>() != null)
+        {
+            go = go.GetComponentInChildren<ButtonBase>().gameObject;
         }
         UICamera.Notify(go, "OnPress", true);
         UICamera.Notify(go, "OnPress", false);
@@ -72,7 +77,7 @@ public static class Boot
         EngineHost.RunFrame(Step);
     }
 
-    // The active labels' texts and, in brackets, the active buttons' names, in hierarchy order.
+    // The active labels' texts and, in brackets, the active buttons' names (a region's marker followed by its region), in hierarchy order.
     public static string Look()
     {
         StringBuilder lines = new StringBuilder();
@@ -85,7 +90,7 @@ public static class Boot
             }
             else if (mb is ButtonBase)
             {
-                lines.AppendLine("[" + mb.name + "]");
+                lines.AppendLine("[" + mb.name + "]" + (mb is ButtonRegion ? " " + ((ButtonRegion)mb).GetId() : string.Empty));
             }
         }
         return lines.ToString();
@@ -104,10 +109,11 @@ public static class Boot
                 case "wait": Wait(arg.Length > 0 ? float.Parse(arg, CultureInfo.InvariantCulture) : 1f); break;
                 case "click": if (!Click(arg)) Console.WriteLine("No active object named " + arg); break;
                 case "press": Press(arg); break;
+                case "type": EngineHost.Type(arg); break;
                 case "look": Console.Write(Look()); break;
                 case "quit": return;
                 case "": break;
-                default: Console.WriteLine("Commands: wait [seconds], click NAME, press BUTTON, look, quit"); break;
+                default: Console.WriteLine("Commands: wait [seconds], click NAME, press BUTTON, type TEXT, look, quit"); break;
             }
         }
     }

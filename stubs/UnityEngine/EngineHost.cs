@@ -61,6 +61,7 @@ namespace UnityEngine
             Input.Clear();
             PlayerPrefs.Reload();
             Resources.Clear();
+            TouchScreenKeyboard.typed = null;
             ErrorCount = 0;
             QuitRequested = false;
         }
@@ -71,5 +72,8 @@ namespace UnityEngine
         public static void PressButton(string name) { Input.Press(name); }
 
         public static void Tap(Vector2 screenPos) { Input.Tap(screenPos); }
+
+        // What the player types on the next keyboard the game opens.
+        public static void Type(string text) { TouchScreenKeyboard.typed = text; }
     }
 }

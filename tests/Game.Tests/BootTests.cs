@@ -76,7 +76,7 @@ public class BootTests : GameTest
     public void FirstRunTutorialTalksAsksTheNameAndPointsToTheWorkshop()
     {
         BootToTitle(false);
-        GameState.GetInstance().PlayerName = "Throt";
+        EngineHost.Type("Throt");
         Go("Title", UIController.State.InMainMenu);
 
         Boot.Click("Play");
@@ -101,8 +101,8 @@ public class BootTests : GameTest
     public void PlayerNameFromOptionsKeepsSixteenCharacters()
     {
         BootToMainMenu();
-        GameState.GetInstance().PlayerName = "Queek Headtaker the Warlord";
         Go("Options", UIController.State.InOptions);
+        EngineHost.Type("Queek Headtaker the Warlord");
         Boot.Click("PlayerName");
         Assert.Equal("Queek Headtaker ", GameState.GetInstance().PlayerName);
         Assert.Equal(0, EngineHost.ErrorCount);

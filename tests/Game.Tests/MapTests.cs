@@ -26,10 +26,10 @@ public abstract class PlayTest : GameTest
         }
     }
 
+    // A tap on the region so named, as the host's click gives it.
     protected static void Select(Regions.Id id)
     {
-        UICamera.Notify(Marker(id).gameObject, "OnClick", null);
-        Boot.Wait(1);
+        Assert.True(Boot.Click(id.ToString()));
     }
 
     // Frames in which the wheel rolls at its speed, as the level's ground would let it.
@@ -133,6 +133,7 @@ public class MapTests : PlayTest
         Assert.Equal(Localization.Get("STR_REGION_EMPIRE").ToUpper(), screen.oMissionTitle.text);
         Assert.Equal(MissionManager.GetInstance().FormatMissionText(mission, Regions.Id.EMPIRE, true, false), screen.oMissionText.text);
         Assert.Contains(screen.oMissionText.text, Boot.Look());
+        Assert.Contains("[RegionMarker] EMPIRE", Boot.Look());
         Assert.NotNull(screen.oMissionPortrait.mainTexture);
         Assert.Equal(0, EngineHost.ErrorCount);
     }

@@ -36,16 +36,20 @@ namespace UnityEngine
         public static string operatingSystem { get { return RuntimeInformation.OSDescription; } }
     }
 
-    // No keyboard device: the text given to Open is the entry, committed at once.
+    // No keyboard device: the text typed through EngineHost.Type (else the text given to Open) is the entry, committed at once.
     public class TouchScreenKeyboard
     {
         public enum Status { Visible, Done, Canceled, LostFocus }
+
+        internal static string typed;
 
         TouchScreenKeyboard(string text) { this.text = text ?? string.Empty; }
 
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert, string textPlaceholder)
         {
-            return new TouchScreenKeyboard(text);
+            TouchScreenKeyboard keyboard = new TouchScreenKeyboard(typed ?? text);
+            typed = null;
+            return keyboard;
         }
 
         public string text { get; set; }
