@@ -44,9 +44,10 @@ public static class Boot
         {
             return false;
         }
-        if (go.GetComponent<ButtonBase>() == null && go.GetComponentInChildren<ButtonBase>() != null)
+        ButtonBase button = go.GetComponentInChildren<ButtonBase>();
+        if (button != null)
         {
-            go = go.GetComponentInChildren<ButtonBase>().gameObject;
+            go = button.gameObject;
         }
         UICamera.Notify(go, "OnPress", true);
         UICamera.Notify(go, "OnPress", false);
