@@ -85,11 +85,10 @@ public class ArtilleryShell : Obstacle
             }
 
             VFXUtils.PlayVFX(impactVfx);
-
-            // The reticule is hidden here only when ImpactVfx is set.
-            oReticule.SetActive(false);
-            GameLogic.GetInstance().GameCamera.CameraShake(0.3f, 0.2f);
         }
+
+        oReticule.SetActive(false);
+        GameLogic.GetInstance().GameCamera.CameraShake(0.3f, 0.2f);
 
         if (oImpactPool != null)
             oImpactPool.PlayRandomClip(1.0f);

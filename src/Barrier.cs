@@ -89,7 +89,7 @@ public class Barrier : MonoBehaviour {
 
 	void Reset()
 	{
-		this.topOn = false;
+		this.topOn = true;
 
 		this.StartBarrier(this.oColliderTop, this.oVisualsTop);		
 		this.oColliderTop.SetActive(true);

@@ -357,6 +357,7 @@ public class ButtonRegion : ButtonBase
 				else if(_state == State.DONE)
 				{
 					_state = State.ANIMATE_OWNERSHIP_COLORFADE;
+					_colorFadeStartTime = Time.time;
 					PlayTweenGroup(oLogo, /* the logo! */ LogoFadeInGroup);
 				}	// else not done animating yet!
 			}

@@ -429,6 +429,11 @@ public class Enemy : MonoBehaviour
         Vector3
             euler = transform.rotation.eulerAngles;
 
+        if (euler.z > 180.0f)
+        {
+            euler.z -= 360.0f;
+        }
+
         if (force)
         {
             euler.z = 0;

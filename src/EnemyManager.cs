@@ -16,6 +16,7 @@ public class EnemyManager : MonoBehaviour {
         if (_instance != null && _instance != this)
         {
             Destroy(this.gameObject);
+            return;
         }
         _enemies = new HashSet<Enemy>();
 

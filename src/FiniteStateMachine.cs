@@ -126,17 +126,17 @@ public class FiniteStateMachine<EnumType> : MonoBehaviour
         }
 
         // Get Methods
-        s.StartState = ConfigureDelegate<Func<IEnumerator>>(stateObj, "Start", DoNothingCoroutine);
-        s.UpdateState = ConfigureDelegate<Action>(stateObj, "Update", DoNothing);
-        s.EndState = ConfigureDelegate<Func<IEnumerator>>(stateObj, "End", DoNothingCoroutine);
+        s.StartState = ConfigureDelegate<Func<IEnumerator>>(stateObj, stateVal, "Start", DoNothingCoroutine);
+        s.UpdateState = ConfigureDelegate<Action>(stateObj, stateVal, "Update", DoNothing);
+        s.EndState = ConfigureDelegate<Func<IEnumerator>>(stateObj, stateVal, "End", DoNothingCoroutine);
     }
 
 	// Cast the correct type to a delegate method generically
-	private T ConfigureDelegate<T>(System.Object stateObj, string methodRoot, T Default) where T : class
+	private T ConfigureDelegate<T>(System.Object stateObj, EnumType stateVal, string methodRoot, T Default) where T : class
 	{
         // Determine the correct method
         BindingFlags methodBinding = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.InvokeMethod;
-        string methodName = (stateObj == this) ? currentState.ToString() + "_" + methodRoot : methodRoot + "State";
+        string methodName = (stateObj == this) ? stateVal.ToString() + "_" + methodRoot : methodRoot + "State";
         MethodInfo method = stateObj.GetType().GetMethod(methodName, methodBinding);
 
         // Create delegate for the correct method

@@ -292,6 +292,7 @@ public class GameLogic : FiniteStateMachine<GameLogic.State> {
   public void RecordKill(string enemyName) {
     if(string.IsNullOrEmpty(enemyName)) {
       DebugLog("Warning! Missing enemy name for whatever was just killed.");
+      enemyName = string.Empty;
     }
     if(_mission.Type == "KILL") {
       // Check both for specific type and "everything"

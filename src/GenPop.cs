@@ -17,12 +17,10 @@ public class GenPop : MonoBehaviour
 	public delegate void GenPopCallback(bool value);
 	private GenPopCallback Callback;
 
-    private int _numButtons = 0;
+    private int _numButtons = 2;
 
     private void Start()
     {
-        _numButtons = 2;
-
         InputManager.backPressedEvent += ActionBack;
 
 		FontStyle style = ScreenLanguage.LanguageFontStyle(Localization.language);

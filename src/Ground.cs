@@ -133,7 +133,7 @@ public class Ground : RibbonGenerator
 		if (backup.x > StepStart) {
 			if( Random.value < StepChance )
 			{
-				float step = Random.Range(StepsMin,StepsMax);
+				float step = Random.Range(StepsMin,StepsMax+1);
 				next += step;
 				if( (next < HeightMin) || (next > HeightMax) )
 				{
@@ -235,7 +235,7 @@ public class Ground : RibbonGenerator
 						if (_lastSpawnedList != maxIndex) {
 							float subRange = oActorLists[_lastSpawnedList].Range.y - oActorLists[maxIndex].Range.x;
 							float ratio = (x - oActorLists[maxIndex].Range.x)/subRange;
-							if (Random.value > ratio) {
+							if (Random.value < ratio) {
 								_lastSpawnedList = maxIndex;
 							}
 						}
@@ -285,11 +285,13 @@ public class Ground : RibbonGenerator
 				bHole = false;  // no holes when scripted.
 			}
 			
+			if (enemy != null && enemy.GetComponent<Spawnable>() == null) {
+				Debug.LogError("Enemy " + enemy.name + " does not have an actor script!");
+				_poolLibrary.PoolObject(enemy);
+				enemy = null;
+			}
 			if (enemy != null) {
 				spawnable = enemy.GetComponent<Spawnable>();
-				if (spawnable == null) {
-					Debug.LogError("Enemy " + enemy.name + " does not have an actor script!");
-				}
 				if (_remainingSpawns > 0) {
 					_remainingSpawns--;
 				} else {

@@ -36,12 +36,12 @@ public class InkEffect : MonoBehaviour {
 				step = durationInSeconds;
 
 			if( timer > durationInSeconds + timeVisible && loop)
-				direction = -direction;
+				direction = -1;
 
 			if( step < 0.0f ) {
 				step = 0;
 				if( loop )
-					direction = -direction;
+					direction = 1;
 			}
 
 			_material.SetFloat("_Step", step / durationInSeconds);

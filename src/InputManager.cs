@@ -188,7 +188,7 @@ public class InputManager : MonoBehaviour {
 	public void LateUpdate(){
 
 		//Android back button - cannot use backspace KeyCode since iOS device will interpret Mac's backspace as escape
-		bool cancel = Input.GetButtonDown("Cancel");
+		bool cancel = InputEnabled() && Input.GetButtonDown("Cancel");
 		
 		if(cancel && backPressedEvent != null){
 			SoundManager.PlaySfxById(SoundEffects.Sfx.CANCEL);

@@ -66,7 +66,7 @@ public class ObjectPool : MonoBehaviour
                     }
                     else
                     {
-                        string prefab_name = bits[0];
+                        string prefab_name = bits[0].Trim();
                         string amount_name = bits[1];
                         int amount = 0;
                         bool result = int.TryParse(amount_name, out amount);
@@ -261,7 +261,7 @@ public class ObjectPool : MonoBehaviour
 			}
 
 			// Pool buffered objects.
-			for(int i = 0; i < numToBuffer; i++) {
+			for(int i = 0; go != null && i < numToBuffer; i++) {
 				GameObject obj = (GameObject)GameObject.Instantiate(go);
 				obj.name = go.name;
 				PoolObject(obj);			

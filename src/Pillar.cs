@@ -21,7 +21,7 @@ public class Pillar : MonoBehaviour {
         if (falling){
            
             Vector3 rot = transform.parent.localRotation.eulerAngles;
-            float angle = rot.x;
+            float angle = rot.x > 180f ? rot.x - 360f : rot.x;
             angle += (-90f / fallDuration) * Time.deltaTime;
 
             if(angle <= -90){

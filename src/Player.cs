@@ -107,6 +107,7 @@ public class Player : MonoBehaviour {
         if (_instance != null && _instance != this)
         {
             Destroy(gameObject);
+            return;
         }
         _instance = this;
     }

@@ -52,7 +52,7 @@ public class PointsBubble : MonoBehaviour
         {
             transform.position = _sourcePosition;
         }
-        else
+        else if (UIController.GetInstance() != null)
         {
             // Match the position to the real position in the game world
             transform.position = UIController.GetInstance().TransformGameWorldPositionToUIScreenPosition(_sourcePosition, true);

@@ -117,10 +117,12 @@ public class Rat : MonoBehaviour
 		else if ((_health == 0.0f) && (ratHealth > 0.0f))
 		{
 			Angle = GetAngleForRat( totalHealth);
+			_angle = Angle;
 		}
 		else
 		{
 			// standard colour change for health
+			_health = ratHealth;
 			SetColorForRat( totalHealth);
 		}
 		

@@ -41,6 +41,7 @@ public class ResourceManager {
 			//Load and create a string from the server-transferred file
 			TextReader read = new StreamReader(pathToUse);
 			text = read.ReadToEnd();
+			read.Close();
 		}
 		
 		return text;

@@ -32,7 +32,7 @@ public class RibbonGenerator : MonoBehaviour
 	protected virtual void Awake()
 	{
 		var gameObject = GameObject.FindGameObjectWithTag("ObjectPool");
-		_poolLibrary = gameObject.GetComponent<ObjectPool>();
+		_poolLibrary = gameObject != null ? gameObject.GetComponent<ObjectPool>() : null;
 		if (_poolLibrary == null) {
 			Debug.LogError("Unable to find the object pool for " + name);
 		}

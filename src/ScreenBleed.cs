@@ -106,6 +106,7 @@ public class ScreenBleed : MonoBehaviour
 	{
 		DebugLog ("ScreenBleed:FadeToScrim");
 		SetTarget (_opaqueValue,false);
+		_isFading = true;
 		_rand.x = UnityEngine.Random.Range(0.0f,1.0f);
 		_rand.y = UnityEngine.Random.Range(0.0f,1.0f);
 		_material.SetTextureOffset("_PatternTex", _rand);
@@ -114,6 +115,7 @@ public class ScreenBleed : MonoBehaviour
 	{
 		DebugLog ("ScreenBleed:FadeFromScrim");
 		SetTarget (_clearValue,false);
+		_isFading = true;
 		Vector2 rand = new Vector2(UnityEngine.Random.Range(0.0f,1.0f),UnityEngine.Random.Range(0.0f,1.0f));
 		_material.SetTextureOffset("_PatternTex", rand);
 	}

@@ -221,6 +221,7 @@ public class ScreenMain : ScreenBase
         UICamera.onHover -= OnHover;
         _uiDoomwheel.ReleaseModel();
         GameObject.Destroy(_uiDoomwheel.gameObject);
+        GameObject.Destroy(_rt);
         base.OnDestroy();
     }
 

@@ -271,9 +271,9 @@ public class ScreenResults : ScreenBase
 			break;
 
 		case Step.WAIT_FOR_SCORE_REFRESH:
-			IncreaseStep();
 			if(_distance.isDone && _kills.isDone && _warpstone.isDone)
 			{
+				IncreaseStep();
 				switch(_leaderboardType)
 				{
 				case Leaderboards.DISTANCE:

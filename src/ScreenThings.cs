@@ -56,6 +56,12 @@ public class ScreenThings : ScreenBase
         oNumKilled.fontStyle = style;
     }
     
+    protected override void OnDestroy()
+    {
+        Destroy(_rt);
+        base.OnDestroy();
+    }
+    
     private void Update()
     {       
         //For the drag control
@@ -216,8 +222,10 @@ public class ScreenThings : ScreenBase
         {
             Debug.LogWarning("Unable to load prefab " + info.Prefab);
         }
-        
-        AssetsSuccess(0, null, info.Prefab, asset);
+        else
+        {
+            AssetsSuccess(0, null, info.Prefab, asset);
+        }
         
         UpdateInfo(info);
         
@@ -265,7 +273,10 @@ public class ScreenThings : ScreenBase
     {
         int numKills = GetNumKills(info.Id);
 
-        _currentThing.gameObject.SetActive(true);
+        if (_currentThing != null)
+        {
+            _currentThing.gameObject.SetActive(true);
+        }
         oThingName.text = Localization.Get(info.Name);
         oActualName.text = "( " + Localization.Get(info.DescriptionForStandaloneUse) + " )";
         

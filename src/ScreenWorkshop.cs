@@ -161,6 +161,7 @@ public class ScreenWorkshop : ScreenBase
 	{
 		_uiDoomwheel.ReleaseModel();
 		Object.Destroy(_uiDoomwheel.gameObject);
+		Object.Destroy(_rt);
 		base.OnDestroy();
 	}
 

@@ -158,10 +158,13 @@ public class ScreenMissionSelect : ScreenBase
                         if (map.lastPlayed == null)
                         {
                             Debug.LogError("LastPlayed is null");
+                            map.Center(null);
                         }
-
-                        UICamera.hoveredObject = map.lastPlayed.marker.gameObject;
-                        map.Center(map.lastPlayed.marker.gameObject);
+                        else
+                        {
+                            UICamera.hoveredObject = map.lastPlayed.marker.gameObject;
+                            map.Center(map.lastPlayed.marker.gameObject);
+                        }
                         DelayedStartAnimatingIn();
                     }
                 }
@@ -327,6 +330,7 @@ public class ScreenMissionSelect : ScreenBase
 
     private void NotEnoughCurrencyCallback(bool value)
     {
+        _selection = null;
     }
 
     private void BuyRegionCallback(bool value)
@@ -373,6 +377,7 @@ public class ScreenMissionSelect : ScreenBase
             int num = map.GetNumUnlocked();
             AchievementsAndLeaderboards.ClearRegions(num + 1);
         }
+        _selection = null;
     }
 
     protected override void StartAnimatingIn()

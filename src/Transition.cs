@@ -116,6 +116,7 @@ public class Transition : MonoBehaviour
 	{
 		DebugLog("ScreenBleed:FadeToScrim");
 		SetTarget(_opaqueValue, false);
+		_isFading = true;
 		RandomizePattern();
 	}
 
@@ -123,6 +124,7 @@ public class Transition : MonoBehaviour
 	{
 		DebugLog("ScreenBleed:FadeFromScrim");
 		SetTarget(_clearValue, false);
+		_isFading = true;
 		RandomizePattern();
 	}
 

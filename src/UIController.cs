@@ -116,6 +116,7 @@ public class UIController : FiniteStateMachine<UIController.State>
         if (UIController._instance != null && UIController._instance != this)
         {
             UnityEngine.Object.Destroy(gameObject);
+            return;
         }
         UIController._instance = this;
     }
@@ -1236,7 +1237,7 @@ public class UIController : FiniteStateMachine<UIController.State>
 
     public bool InGame()
     {
-        return (this.currentState != State.InGame && this.currentState != State.InPause && this.currentState != State.InTitle);
+        return (this.currentState == State.InGame || this.currentState == State.InPause || this.currentState == State.InTitle);
     }
     
     public bool InPause()

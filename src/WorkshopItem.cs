@@ -173,7 +173,7 @@ public class WorkshopItem : MonoBehaviour
 
 		// Don't show suffixes for upgrades with only a single level as well as
 		// upgrades that are not available yet or have already maxed out
-		if(_info.MaxLevel==_info.MinLevel)
+		if(_info.MaxLevel==_info.MinLevel || _level > _info.MaxLevel)
 		{
 			suffix = string.Empty;
 			_available = _level <= _info.MaxLevel;

@@ -27,7 +27,7 @@ public class WorldMap : MonoBehaviour
 
     void Start()
     {
-        bool shift = false;
+        bool shift = true;
         var lastRegion = GameState.GetInstance().NextRegionToTakeOver;
         var markers = GetComponentsInChildren<RegionMarker>();
         numUnlocked = 0;
@@ -40,6 +40,7 @@ public class WorldMap : MonoBehaviour
             if (value)
             {
                 numUnlocked++;
+                highestUnlocked = m;
             }
 
             if (m.IsTutorial)

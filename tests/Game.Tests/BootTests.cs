@@ -39,7 +39,10 @@ public class BootTests : GameTest
     {
         BootToTitle();
         Boot.Press("Submit");
+        // A back press while the screens change is ignored.
+        Boot.Press("Cancel");
         WaitForScreen(UIController.State.InMainMenu);
+        Assert.DoesNotContain("[Yes]", Boot.Look());
         Boot.Press("Cancel");
         WaitForScreen(UIController.State.InTitle);
 
@@ -66,7 +69,9 @@ public class BootTests : GameTest
         {
             Assert.Contains(button, look);
         }
+        Texture wheel = Object.FindObjectOfType<ScreenMain>().oWheelRender.mainTexture;
         Go("Options", UIController.State.InOptions);
+        Assert.True(wheel == null);
         Go("Back", UIController.State.InMainMenu);
         Go("Back", UIController.State.InTitle);
         Assert.Equal(0, EngineHost.ErrorCount);
@@ -142,6 +147,17 @@ public class BootTests : GameTest
             Boot.Wait(0.5f);
         }
         Assert.Equal(new[] { true, false, false }, answers);
+
+        // A popup with one button says yes by it and by Back.
+        for (int i = 0; i < 2; i++)
+        {
+            UIController.GetInstance().LoadPopup("STR_RESET_GAME", "STR_RESET_SUCCESSFUL", "STR_OK", null, GenPop.Type.RED, answers.Add);
+            Boot.Wait(0.5f);
+            if (i == 0) Boot.Click("No");
+            else Boot.Press("Cancel");
+            Boot.Wait(0.5f);
+        }
+        Assert.Equal(new[] { true, false, false, true, true }, answers);
         Assert.Equal(UIController.State.InMainMenu, State);
         Assert.Equal(0, EngineHost.ErrorCount);
     }

@@ -204,4 +204,22 @@ public class MapTests : PlayTest
         Assert.Equal(Regions.Id.NONE, Save.NextRegionToTakeOver);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
+
+    // With every region held, the map picks one for the next takeover.
+    [Fact]
+    public void HoldingEveryRegionSetsOneUpForATakeover()
+    {
+        BootToMainMenu();
+        OpenMap();
+        foreach (ButtonRegion region in Object.FindObjectsOfType<ButtonRegion>())
+        {
+            Save.UnlockRegion(region.GetId(), 0);
+            Save.SetRegionWarlord(region.GetId(), "PLAYER");
+            Save.SetMissionForRegion(region.GetId(), 1, 1);
+        }
+        Go("Back", UIController.State.InMainMenu);
+        OpenMap();
+        Assert.NotEqual(Regions.Id.NONE, Save.NextRegionToTakeOver);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
 }

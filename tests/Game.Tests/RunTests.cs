@@ -127,6 +127,92 @@ public class RunTests : PlayTest
         Assert.Equal(2, Object.FindObjectsOfType<Spawnable>().Length);
     }
 
+    // Deep in the overlap of two actor lists, the newer list is the one that spawns.
+    [Fact]
+    public void GroundTakesTheNewerActorListDeepInTheirOverlap()
+    {
+        BootToMainMenu();
+        StartRun();
+        GameObject older = Part("Older", null, typeof(DespawnDistance), typeof(Spawnable));
+        GameObject newer = Part("Newer", null, typeof(DespawnDistance), typeof(Spawnable));
+        Ground ground = LevelGround(new[] {
+            new ActorList { Range = new Vector2(float.MinValue, Wheel.X + 1f), Actors = new[] { older } },
+            new ActorList { Range = new Vector2(Wheel.X - 1000000f, -1f), Actors = new[] { newer } } }, older, newer);
+        ground.EnemyChance = 1f;
+        ground.gameObject.SetActive(true);
+        Boot.Wait(1f / 30f);
+        Assert.Equal("Newer", Object.FindObjectsOfType<Spawnable>().First().name);
+    }
+
+    // An actor without a Spawnable goes back to the pool with an error, and the ground goes on.
+    [Fact]
+    public void GroundPutsBackAnActorThatCannotSpawn()
+    {
+        BootToMainMenu();
+        StartRun();
+        GameObject actor = Part("Actor", null, typeof(DespawnDistance));
+        Ground ground = LevelGround(new[] { new ActorList { Range = new Vector2(float.MinValue, -1f), Actors = new[] { actor } } }, actor);
+        ground.EnemyChance = 1f;
+        ground.gameObject.SetActive(true);
+        Roll(0.5f);
+        Assert.Equal(2, ground.GetComponentsInChildren<Block>().Length);
+        Assert.DoesNotContain(Object.FindObjectsOfType<DespawnDistance>(), d => d.name == "Actor");
+    }
+
+    // A barrier woken in the bottom half of its clock shows the side whose collider is on; a pillar falls once and lies still.
+    [Fact]
+    public void BarrierShowsTheSideThatBlocksAndAPillarFallsOnce()
+    {
+        BootToMainMenu();
+        StartRun();
+        GameObject gate = new GameObject("Barrier");
+        gate.SetActive(false);
+        Barrier barrier = gate.AddComponent<Barrier>();
+        barrier.oColliderTop = Part("ColliderTop", gate);
+        barrier.oColliderBottom = Part("ColliderBottom", gate);
+        barrier.oVisualsTop = Part("VisualsTop", gate);
+        barrier.oVisualsBottom = Part("VisualsBottom", gate);
+        barrier.BarrierIsVfx = false;
+        barrier.BarrierDuration = Time.time / 1.5f;
+        gate.SetActive(true);
+        Roll(0.1f);
+        Assert.True(barrier.oColliderBottom.activeSelf && barrier.oVisualsBottom.activeSelf);
+        Assert.False(barrier.oColliderTop.activeSelf || barrier.oVisualsTop.activeSelf);
+
+        GameObject column = new GameObject("Column");
+        Part("Pillar", column, typeof(Pillar));
+        Roll(2.5f);
+        Quaternion fallen = column.transform.localRotation;
+        Roll(0.5f);
+        Assert.Equal(fallen, column.transform.localRotation);
+        Assert.Equal(1f, (fallen * Vector3.forward).y, 3);
+    }
+
+    // A second manager or wheel that wakes, as a reloaded scene's would, leaves the first in charge.
+    [Fact]
+    public void ASecondSingletonWakingLeavesTheFirstInCharge()
+    {
+        BootToMainMenu();
+        StartRun();
+        Enemy enemy = PlaceEnemy<Enemy>("clanrat", Vector3.right * 20f);
+        Player wheel = Wheel;
+        UIController ui = UIController.GetInstance();
+        ObjectPool pool = MainObjectPool.GetInstance();
+        new GameObject("Enemies").AddComponent<EnemyManager>();
+        new GameObject("Wheel").AddComponent<Player>();
+        new GameObject("UI").AddComponent<UIController>();
+        GameObject pool2 = new GameObject("Pool");
+        pool2.SetActive(false);
+        pool2.AddComponent<MainObjectPool>().objectPrefabs = new GameObject[0];
+        pool2.SetActive(true);
+        Roll(0.1f);
+
+        Assert.Same(wheel, Wheel);
+        Assert.Same(ui, UIController.GetInstance());
+        Assert.Same(pool, MainObjectPool.GetInstance());
+        Assert.Contains(enemy, EnemyManager.GetInstance().GetAll());
+    }
+
     [Fact]
     public void SmashingAnEnemyScoresCountsTheKillAndShowsABubble()
     {
@@ -328,11 +414,12 @@ public class RunTests : PlayTest
         GameState.MissionProgress progress = Save.GetMissionProgressForRegion(Regions.Id.EMPIRE);
         logic.RecordKill("dwarf");
         logic.RecordKill("clanrat");
+        logic.RecordKill(null);
         logic.RecordFever();
         logic.AddCurrency(3);
         logic.RecordPlay();
         Assert.Equal(1, progress.progress);
-        Assert.Equal(2, logic.GetTotalKills());
+        Assert.Equal(3, logic.GetTotalKills());
 
         Save.SetMissionForRegion(Regions.Id.EMPIRE, 7, 3);
         Boot.Click("HudPause");

@@ -28,7 +28,9 @@ public class WorkshopTests : PlayTest
         Assert.Equal(900, Save.Currency);
         Assert.Equal(1, Save.GetHighestUpgradeLevel("WHEEL"));
         Assert.Equal("200", Item("Wheel (II)").oPrice.text);
+        Texture wheel = Object.FindObjectOfType<ScreenWorkshop>().oWheelRender.mainTexture;
         Go("Back", UIController.State.InMainMenu);
+        Assert.True(wheel == null);
         // WorkshopItem.OnBuildItem calls TutorialManager.BuyUpgrade, which logs an error for any purchase after the tutorial.
         Assert.Equal(1, EngineHost.ErrorCount);
     }
