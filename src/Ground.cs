@@ -285,13 +285,15 @@ public class Ground : RibbonGenerator
 				bHole = false;  // no holes when scripted.
 			}
 			
-			if (enemy != null && enemy.GetComponent<Spawnable>() == null) {
-				Debug.LogError("Enemy " + enemy.name + " does not have an actor script!");
-				_poolLibrary.PoolObject(enemy);
-				enemy = null;
-			}
 			if (enemy != null) {
 				spawnable = enemy.GetComponent<Spawnable>();
+				if (spawnable == null) {
+					Debug.LogError("Enemy " + enemy.name + " does not have an actor script!");
+					_poolLibrary.PoolObject(enemy);
+					enemy = null;
+				}
+			}
+			if (enemy != null) {
 				if (_remainingSpawns > 0) {
 					_remainingSpawns--;
 				} else {
