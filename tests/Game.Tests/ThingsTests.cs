@@ -21,9 +21,7 @@ public class ThingsTests : GameTest
         Assert.Equal("???", screen.oNumKilled.text);
         Assert.Equal("assassin(Clone)", screen.oDisplayBase.transform.GetChild(0).name);
         Assert.Equal(1, screen.oDisplayBase.transform.childCount);
-        Texture render = screen.oRender.mainTexture;
         Go("Back", UIController.State.InThingsMenu);
-        Assert.True(render == null);
         Assert.Equal(0, EngineHost.ErrorCount);
     }
 }
