@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1-7: logo and boot, title, main menu, first-run tutorial, player name, dialogues, yes/no popup.
+// Logo and boot, title, main menu, first-run tutorial, player name, dialogues, yes/no popup.
 public class BootTests : GameTest
 {
     static bool DialogueOpen

@@ -98,7 +98,7 @@ public abstract class PlayTest : GameTest
     }
 }
 
-// Jobs 8-11: map and conquest, the region's mission box, buying a region, starting a level.
+// Map and conquest, the region's mission box, buying a region, starting a level.
 public class MapTests : PlayTest
 {
     [Fact]

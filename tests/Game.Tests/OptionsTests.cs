@@ -5,7 +5,7 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 using Xunit;
 
-// Jobs 26 and 32-38: achievements, sound, music, language, reset, credits, rating and sign-in from Options (and the map),
+// Achievements, sound, music, language, reset, credits, rating and sign-in from Options (and the map),
 // reminders at boot.
 public class OptionsTests : PlayTest
 {

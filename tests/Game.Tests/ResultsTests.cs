@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 24-25: results after the cooldown, leaderboards.
+// Results after the cooldown, leaderboards.
 public class ResultsTests : PlayTest
 {
     // A run that rolls to the given distance, smashes a clanrat, picks a warpstone, then stops and dies.

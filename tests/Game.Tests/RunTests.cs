@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 12-23: the run in an empty level, from the map's Play to death, pause, restart and quit.
+// The run in an empty level, from the map's Play to death, pause, restart and quit.
 public class RunTests : PlayTest
 {
     // An enemy that is falling, as one the wheel threw up would be.

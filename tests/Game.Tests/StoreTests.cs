@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-// Jobs 30-31: the store sells DLC and currency through the billing stand-in; Options restores purchases.
+// The store sells DLC and currency through the billing stand-in; Options restores purchases.
 public class StoreTests : GameTest
 {
     // A store that takes every payment: only tests use the billing stand-in's seam.

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Job 29: the collection shows a category's things, named and counted only once killed.
+// The collection shows a category's things, named and counted only once killed.
 public class ThingsTests : GameTest
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 27-28: the workshop sells upgrade levels; the levels bought toughen the run and the look is picked.
+// The workshop sells upgrade levels; the levels bought toughen the run and the look is picked.
 public class WorkshopTests : PlayTest
 {
     static void OpenWorkshop(int currency)
