@@ -39,7 +39,7 @@ public class ScreenThings : ScreenBase
         
         int width = (int)(Device.ResolutionFactor * oRender.width);
         int height = (int)(Device.ResolutionFactor * oRender.height);
-        _rt = new RenderTexture((int)width, (int)height, 32);
+        _rt = new RenderTexture(width, height, 32);
         
         if (_rt == null)
         {
@@ -101,11 +101,11 @@ public class ScreenThings : ScreenBase
     
     protected override void FinishAnimatingIn()
     {
-        string thingsType = TutorialManager.GetInstance().GetDialogue("mainmenu");
-        if (thingsType != null)
+        string dialogue = TutorialManager.GetInstance().GetDialogue("mainmenu");
+        if (dialogue != null)
         {
-            Debug.Log("Dialogue is " + thingsType);
-            UIController.GetInstance().LoadDialogue(thingsType, DialogueCallback);
+            Debug.Log("Dialogue is " + dialogue);
+            UIController.GetInstance().LoadDialogue(dialogue, DialogueCallback);
         }
         else
         {
@@ -247,7 +247,7 @@ public class ScreenThings : ScreenBase
             return;
         }
         
-        _currentThing = GameObject.Instantiate(go) as GameObject;
+        _currentThing = GameObject.Instantiate(go);
         _currentThing.transform.parent = oDisplayBase.transform;
         _currentThing.transform.localPosition = tracker.Offset;
         
@@ -265,8 +265,7 @@ public class ScreenThings : ScreenBase
     
     private int GetNumKills(string id)
     {
-        int ret = GameState.GetInstance().GetNumKills(id);      
-        return ret;
+        return GameState.GetInstance().GetNumKills(id);
     }
     
     private void UpdateInfo(Things.ThingInfo info)
