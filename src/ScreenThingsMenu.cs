@@ -23,8 +23,8 @@ public class ScreenThingsMenu : ScreenBase
         
         if (TutorialManager.GetInstance().PointToSkaven())
         {           
-            Vector2 pos = new Vector2(200, 0);          
-            UIController.GetInstance().SetTutorialPointer(oButtonSkaven.transform.position, pos, 1f, -220);
+            Vector2 offset = new Vector2(200, 0);          
+            UIController.GetInstance().SetTutorialPointer(oButtonSkaven.transform.position, offset, 1f, -220);
         }
         else if (TutorialManager.GetInstance().PointToExitThings())
         {
