@@ -393,24 +393,24 @@ public class UIController : FiniteStateMachine<UIController.State>
 
         // Reschedule the reminder notifications
         NotificationManager.CancelAll();
-        NotificationParams message = new NotificationParams();
-        message.LargeIcon = "app_icon";
-        message.Title = Localization.Get("STR_GAME_NAME", true);
-        message.Vibrate = false;
-        message.Id = 0;
-        message.Delay = System.TimeSpan.FromDays(2);
-        message.Message = Localization.Get("STR_ONELINER_PLAYER_02", true);
-        NotificationManager.SendCustom(message);
+        NotificationParams notification = new NotificationParams();
+        notification.LargeIcon = "app_icon";
+        notification.Title = Localization.Get("STR_GAME_NAME", true);
+        notification.Vibrate = false;
+        notification.Id = 0;
+        notification.Delay = System.TimeSpan.FromDays(2);
+        notification.Message = Localization.Get("STR_ONELINER_PLAYER_02", true);
+        NotificationManager.SendCustom(notification);
         
-        message.Id = 1;
-        message.Delay = System.TimeSpan.FromDays(5);
-        message.Message = Localization.Get("STR_ONELINER_PLAYER_03", true);
-        NotificationManager.SendCustom(message);
+        notification.Id = 1;
+        notification.Delay = System.TimeSpan.FromDays(5);
+        notification.Message = Localization.Get("STR_ONELINER_PLAYER_03", true);
+        NotificationManager.SendCustom(notification);
 
-        message.Id = 2;
-        message.Delay = System.TimeSpan.FromDays(9);
-        message.Message = Localization.Get("STR_ONELINER_PLAYER_04", true);
-        NotificationManager.SendCustom(message);
+        notification.Id = 2;
+        notification.Delay = System.TimeSpan.FromDays(9);
+        notification.Message = Localization.Get("STR_ONELINER_PLAYER_04", true);
+        NotificationManager.SendCustom(notification);
 
         IncrementProgress();
     }
@@ -1260,13 +1260,13 @@ public class UIController : FiniteStateMachine<UIController.State>
     }
     private State PopBranch()
     {
-        State right = this._lastBranch;
-        if (right == State.Invalid)
+        State branch = this._lastBranch;
+        if (branch == State.Invalid)
         {
             Debug.LogError("No branch to pop!");
         }
         this._lastBranch = State.Invalid;
-        return right;
+        return branch;
     }
     
     public void MoveForward(string whereTo)
@@ -1585,8 +1585,8 @@ public class UIController : FiniteStateMachine<UIController.State>
     /// </summary>
     public void SetTutorialToBack()
     {
-        Vector2 pos = Vector2.zero;
-        Vector2 offset = Vector2.zero;
+        Vector2 pos;
+        Vector2 offset;
         UIController.GetInstance().GetBackButtonPosition(out pos, out offset);
         UIController.GetInstance().SetTutorialPointer(pos, offset, 1.0f, -50.0f);
     }
