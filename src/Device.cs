@@ -35,18 +35,18 @@ public class Device : MonoBehaviour {
 	void Awake () {
 
 		
-		string combinedordeviceinfoforanalytics = SystemInfo.deviceName;
-		combinedordeviceinfoforanalytics += " / " + SystemInfo.deviceType;
-		combinedordeviceinfoforanalytics += " / " + SystemInfo.operatingSystem;
+		string deviceInfo = SystemInfo.deviceName;
+		deviceInfo += " / " + SystemInfo.deviceType;
+		deviceInfo += " / " + SystemInfo.operatingSystem;
 		
 		DetectPlatform ();
-		combinedordeviceinfoforanalytics += " / " + _platformName;
+		deviceInfo += " / " + _platformName;
 
 		DetectResolution ();
-		combinedordeviceinfoforanalytics += " / " + _resolution;
+		deviceInfo += " / " + _resolution;
 		
 		//Cache the true aspect ratio on launch
-		_aspectRatio = (float)Screen.width / (float)Screen.height;
+		_aspectRatio = (float)Screen.width / Screen.height;
 	}
 
 	
