@@ -11,7 +11,7 @@ public class CoreUpgrade : DoomwheelUpgrade
 
 	public override void SetVisualsForLevel(int level)
 	{
-		int newLevel = Mathf.Clamp(level, 0, 5);
+		int newLevel = Mathf.Clamp(level, 0, Upgrades.MaxLevels);
 		oLight.intensity = 2 * newLevel;
 	}
 }
