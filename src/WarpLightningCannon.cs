@@ -107,9 +107,9 @@ public class WarpLightningCannon : MonoBehaviour
         int mask = LayerMask.GetMask(new string[] { "Ground", "EnemyPlatform" });
         if (Physics.Raycast(transform.position + (Vector3.up * 40), -Vector3.up, out hit, 80, mask)) // Our raycast has succeeded
         {
-            Vector3 nextTr = transform.parent.transform.position;
-            nextTr.y = hit.point.y;
-            transform.parent.transform.position = nextTr;
+            Vector3 parentPos = transform.parent.transform.position;
+            parentPos.y = hit.point.y;
+            transform.parent.transform.position = parentPos;
         }
     }
 
