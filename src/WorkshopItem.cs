@@ -265,10 +265,10 @@ public class WorkshopItem : MonoBehaviour
 
 			// Tell analytics we unlocked an upgrade
 			string eventTag = "UpgradeUnlock";
-			Dictionary<string, object> info = new Dictionary<string, object> ();
-			info.Add("upgrade", _info.Part);
-			info.Add("level", (_level-1));
-			Analytics.CustomEvent(eventTag, info);
+			Dictionary<string, object> eventData = new Dictionary<string, object> ();
+			eventData.Add("upgrade", _info.Part);
+			eventData.Add("level", (_level-1));
+			Analytics.CustomEvent(eventTag, eventData);
 
 			// Inform the screen to handle some tutorial messages
 			_parent.BoughtPart(_info);
