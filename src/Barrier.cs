@@ -43,20 +43,20 @@ public class Barrier : MonoBehaviour {
 		// 1 s (top) and negative from 1 to 2 s (bottom).
 		float speed = Mathf.PI / this.BarrierDuration;
 
-		float time	= Mathf.Sin( Time.time * speed );
+		float sine	= Mathf.Sin( Time.time * speed );
 		// Delays become sine thresholds on the same clock: an on-delay of 0.25 s with a 1 s
 		// duration gives sin(π/4) ≈ 0.71, so the top collider enables 0.25 s into its half.
 		float on	= Mathf.Sin( this.ColliderOnDelay * speed );
 		float off	= Mathf.Sin( this.ColliderOffDelay * speed );
 
-		if (!topOn && time >= 0.0f)
+		if (!topOn && sine >= 0.0f)
 		{
 			topOn = true;
 			StartBarrier(this.oColliderTop, this.oVisualsTop);
 			StopBarrier(this.oColliderBottom, this.oVisualsBottom);
 		}
 		else
-		if (topOn && time < 0.0f)
+		if (topOn && sine < 0.0f)
 		{
 			topOn = false;
 			StopBarrier(this.oColliderTop, this.oVisualsTop);
@@ -65,19 +65,19 @@ public class Barrier : MonoBehaviour {
 
 		// The outgoing bottom collider stays on until sin passes the off threshold. The two tests
 		// for the bottom half mirror these two, using negated thresholds.
-		if (topOn && oColliderBottom.activeSelf && time > off) {			
+		if (topOn && oColliderBottom.activeSelf && sine > off) {			
 			this.oColliderBottom.SetActive(false);
 		}
 
-		if (topOn && !oColliderTop.activeSelf && time > on) {			
+		if (topOn && !oColliderTop.activeSelf && sine > on) {			
 			this.oColliderTop.SetActive(true);
 		}
 
-		if (!topOn && oColliderTop.activeSelf && time < -off) {
+		if (!topOn && oColliderTop.activeSelf && sine < -off) {
 			this.oColliderTop.SetActive(false);
 		}
 
-		if (!topOn && !oColliderBottom.activeSelf && time < -on) {
+		if (!topOn && !oColliderBottom.activeSelf && sine < -on) {
 			this.oColliderBottom.SetActive(true);
 		}
 	}
