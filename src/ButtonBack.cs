@@ -33,10 +33,10 @@ public class ButtonBack : ButtonBase
     {
         base.Update();
 
-        float _fillTarget = 0;
+        float fillTarget;
         if(ShouldAnimate())
         {
-            _fillTarget = 1.0f;
+            fillTarget = 1.0f;
             if(_sprite.fillAmount == 0)
             {
                 Splatter();
@@ -44,15 +44,15 @@ public class ButtonBack : ButtonBase
         }
         else
         {
-            _fillTarget = 0;
+            fillTarget = 0;
             TurnOffSplatters();
         }
 
-        if(_sprite.fillAmount != _fillTarget)
+        if(_sprite.fillAmount != fillTarget)
         {
-            float _fillRatePerSec = 0.1f;
+            float fillDuration = 0.1f;
 
-            _sprite.fillAmount = Utils.MoveTowardsTarget(_sprite.fillAmount, _fillTarget, 1/_fillRatePerSec, true);
+            _sprite.fillAmount = Utils.MoveTowardsTarget(_sprite.fillAmount, fillTarget, 1/fillDuration, true);
         }
     }
 
