@@ -23,10 +23,10 @@ public class TallyLine : MonoBehaviour
 	// Called on creation
 	private void Start()
 	{
-		Vector3 vec = new Vector3( 0.0f, 1.0f, 1.0f);
+		Vector3 collapsedScale = new Vector3( 0.0f, 1.0f, 1.0f);
 		for( int i=0; i<oStrikes.Length; i++)
 		{
-			oStrikes[i].transform.localScale = vec;
+			oStrikes[i].transform.localScale = collapsedScale;
 			oStrikes[i].GetComponent<TweenScale>().enabled = false;
 		}
 		
@@ -50,7 +50,7 @@ public class TallyLine : MonoBehaviour
 				
 				// get the current state
 				string tally = oTally.text;
-				float duration = 0.0f;
+				float duration;
 
 				// get next character
 				_currentTally++;
