@@ -17,9 +17,9 @@ public class RatsUpgrade : DoomwheelUpgrade
 
     public override void SetVisualsForLevel(int level)
     {
-        Material RatMaterial = null;
-        bool spikes = false;
-        bool backParts = false;
+        Material RatMaterial;
+        bool spikes;
+        bool backParts;
 
         // Levels 0 to 2 change only the material. Level 3 adds spikes and level 4 adds full-size
         // back rats. Any other value, including negatives and 5 and up, gets the warpstone
