@@ -14,7 +14,7 @@ public class ObjectSpawn : MonoBehaviour, IObjectSpawner
 
 	public void SpawnObjects( ObjectPool pool, bool asChildren )
 	{
-		var m = GetComponentInChildren<Mount>();
+		var mount = GetComponentInChildren<Mount>();
 		for( int i = 0; i < Spawners.Length; i++ )
 		{
 			GameObject go;
@@ -42,8 +42,8 @@ public class ObjectSpawn : MonoBehaviour, IObjectSpawner
 				} else {
 					Debug.LogError("Unable to find the DespawnDistance script on " + go.name);
 				}
-				if (m != null) {
-					m.SetTracker(i, go);
+				if (mount != null) {
+					mount.SetTracker(i, go);
 				}
 			}
 		}
