@@ -72,10 +72,10 @@ public class RegionMarker : MonoBehaviour
 
 		// create a controller
 		GameObject prefab = Resources.Load( "UI/Prefabs/RegionMarker") as GameObject;
-		GameObject obj = NGUITools.AddChild( parent.gameObject, prefab);
-		if (obj != null)
+		GameObject markerObject = NGUITools.AddChild( parent.gameObject, prefab);
+		if (markerObject != null)
 		{
-			_marker = obj.GetComponent<ButtonRegion>();
+			_marker = markerObject.GetComponent<ButtonRegion>();
 			if (_marker != null)
 			{
 				UISprite sprite = GetComponent<UISprite>();
@@ -87,8 +87,8 @@ public class RegionMarker : MonoBehaviour
 				int totalMissions = 3;
 
 				// get the owner
-				string dlcWarlord = GameState.GetInstance().GetRegionWarlord( UniqueId);
-				string owner = dlcWarlord;
+				string warlordBefore = GameState.GetInstance().GetRegionWarlord( UniqueId);
+				string owner = warlordBefore;
 				
 				// is this a DLC region and if so what's the DLC warlord for this region
 				string lockedWarlord = MapManager.GetInstance().GetDLCWarlord( UniqueId);
@@ -202,7 +202,7 @@ public class RegionMarker : MonoBehaviour
 
 				// update the marker, the region needs combat if the player holds it
 				combat = needsUpdating && (owner == "PLAYER");
-				_marker.SetOwner( dlcWarlord, owner, needsUpdating, remainingMissions, totalMissions);
+				_marker.SetOwner( warlordBefore, owner, needsUpdating, remainingMissions, totalMissions);
 			}
 			else
 			{
