@@ -29,11 +29,11 @@ public class ResolutionSwitchController : MonoBehaviour {
 			UIAtlas defaultAtlasAsset = Resources.Load("UI/Atlases/" + Atlases[i], typeof(UIAtlas)) as UIAtlas;
 			// On a 1280-wide screen the tier is "hd", so atlas "Main" looks for
 			// "UI/Atlases/Main_HD". If either asset is missing, the default is left as it is.
-			UIAtlas ourResolution = Resources.Load("UI/Atlases/" + Atlases[i] + "_" + Device.Resolution.ToUpper(), typeof(UIAtlas)) as UIAtlas;
+			UIAtlas resolutionAtlas = Resources.Load("UI/Atlases/" + Atlases[i] + "_" + Device.Resolution.ToUpper(), typeof(UIAtlas)) as UIAtlas;
 
 			//We don't need to switch atlases if we can't find the special atlas for this resolution
-			if(defaultAtlasAsset != null && ourResolution != null)
-				defaultAtlasAsset.replacement = ourResolution.GetComponent<UIAtlas>();
+			if(defaultAtlasAsset != null && resolutionAtlas != null)
+				defaultAtlasAsset.replacement = resolutionAtlas.GetComponent<UIAtlas>();
 				
 		}
 		
