@@ -118,17 +118,17 @@ public class FiniteStateMachine<EnumType> : MonoBehaviour
     public void RegisterState(EnumType stateVal, System.Object stateObj)
     {
         // Get and initialize state data
-        StateData s;
-        if (!_cachedStates.TryGetValue(stateVal, out s))
+        StateData stateData;
+        if (!_cachedStates.TryGetValue(stateVal, out stateData))
         {
-            s = new StateData();
-            _cachedStates[stateVal] = s;
+            stateData = new StateData();
+            _cachedStates[stateVal] = stateData;
         }
 
         // Get Methods
-        s.StartState = ConfigureDelegate<Func<IEnumerator>>(stateObj, stateVal, "Start", DoNothingCoroutine);
-        s.UpdateState = ConfigureDelegate<Action>(stateObj, stateVal, "Update", DoNothing);
-        s.EndState = ConfigureDelegate<Func<IEnumerator>>(stateObj, stateVal, "End", DoNothingCoroutine);
+        stateData.StartState = ConfigureDelegate<Func<IEnumerator>>(stateObj, stateVal, "Start", DoNothingCoroutine);
+        stateData.UpdateState = ConfigureDelegate<Action>(stateObj, stateVal, "Update", DoNothing);
+        stateData.EndState = ConfigureDelegate<Func<IEnumerator>>(stateObj, stateVal, "End", DoNothingCoroutine);
     }
 
 	// Cast the correct type to a delegate method generically
@@ -145,9 +145,9 @@ public class FiniteStateMachine<EnumType> : MonoBehaviour
 			// If the method does not return an enumerator, it needs a wrapper
 			if(typeof(T) == typeof(Func<IEnumerator>) && method.ReturnType != typeof(IEnumerator))
 			{
-				Action a = Delegate.CreateDelegate(typeof(Action), stateObj, method) as Action;
-				Func<IEnumerator> b = () => DoActionCoroutine(a);
-				return b as T;
+				Action action = Delegate.CreateDelegate(typeof(Action), stateObj, method) as Action;
+				Func<IEnumerator> wrapper = () => DoActionCoroutine(action);
+				return wrapper as T;
 			}
 			else
 			{
