@@ -191,7 +191,7 @@ public class ScreenResults : ScreenBase
 			}
 			
 			AchievementsAndLeaderboards.RefreshScore("distance", _targetDistance, RefreshDistanceCallback);
-			AchievementsAndLeaderboards.ClearDistance((int) (_targetDistance));
+			AchievementsAndLeaderboards.ClearDistance(_targetDistance);
 		}
 		else
 		{
@@ -540,17 +540,17 @@ public class ScreenResults : ScreenBase
 		}
 	}
 	
-	int GenericCount(int current, int origin, int target, float duration, UILabel text, bool distance)
+	int GenericCount(int current, int origin, int target, float duration, UILabel label, bool distance)
 	{
 		int count = Utils.CountTowardsTarget(current, origin, target, duration);
 		
 		if(distance)
 		{
-			text.text = Utils.FormatDistance(count, true, true);
+			label.text = Utils.FormatDistance(count, true, true);
 		}
 		else
 		{
-			text.text = "x " + Utils.FormatLargeInteger(count);
+			label.text = "x " + Utils.FormatLargeInteger(count);
 		}
 		
 		if(count == target)
@@ -995,7 +995,7 @@ public class ScreenResults : ScreenBase
 		bool showLeaderboard = false;
 		int stat;
 		string unitSingular, unitPlural;
-		AchievementsAndLeaderboards.Score[] leaderboard = null;
+		AchievementsAndLeaderboards.Score[] scores;
 		AchievementsAndLeaderboards.Leaderboard currentLeaderboard = null;
 
 		switch(_leaderboardType)
@@ -1034,13 +1034,13 @@ public class ScreenResults : ScreenBase
 
 		unitSingular = currentLeaderboard.unitSingular;
 		unitPlural = currentLeaderboard.unitPlural;
-		leaderboard = currentLeaderboard.cachedScores;
+		scores = currentLeaderboard.cachedScores;
 		stat = currentLeaderboard.playerScore;
 
 		if(_leaderboardRange == LeaderboardRange.LOCAL)
 		{
 			DebugLog("Format local leaderboards");
-			leaderboard = _localScores;
+			scores = _localScores;
 			showLeaderboard = true;
 		}
 		else
@@ -1084,12 +1084,12 @@ public class ScreenResults : ScreenBase
 			oSeparator.enabled = false;
 			_leaderboardSeparator = false;
 			
-			for(int i = 0; i < leaderboard.Length; i++)
+			for(int i = 0; i < scores.Length; i++)
 			{
 				int rank = i + 1;
 				bool isPlayer = false;
-				int score = leaderboard[i].score;
-				string name = leaderboard[i].name;
+				int score = scores[i].score;
+				string name = scores[i].name;
 			
 				if(score == -1)
 				{
@@ -1103,7 +1103,7 @@ public class ScreenResults : ScreenBase
 					oRanks[i].text = rank.ToString();
 					oScores[i].text = Utils.FormatLargeInteger(score);
 					
-					if(leaderboard[i].isPlayer)
+					if(scores[i].isPlayer)
 					{
 						isPlayer = true;
 						isPlayerHighscore = true;
