@@ -58,24 +58,24 @@ public class ScreenLanguage : ScreenBase
         int checkmarktarget = 0;
         for (int i = 0; i < _languages.Length; ++i)
         {
-            bool scroll = _languages[i].availability;
-            if (scroll)
+            bool available = _languages[i].availability;
+            if (available)
             {
                 _children[counter] = NGUITools.AddChild(Grid.gameObject, _prefab);
-                ButtonPopup ss = _children[counter].GetComponent<ButtonPopup>();
-                ss.LocalizationKey = _languages[i].key;
+                ButtonPopup button = _children[counter].GetComponent<ButtonPopup>();
+                button.LocalizationKey = _languages[i].key;
                 FontStyle style = LanguageFontStyle(_languages[i].id);
-                ss.SetType(ButtonPopup.ButtonType.FIXED_STYLE);
-                ss.SetLabelFontStyle(style);
+                button.SetType(ButtonPopup.ButtonType.FIXED_STYLE);
+                button.SetLabelFontStyle(style);
                 if (_languages[i].id == Localization.language)
                 {
                     checkmarktarget = i;
-                    lastSelected = ss.gameObject;
-                    ss.Check();
+                    lastSelected = button.gameObject;
+                    button.Check();
                 }
                 else
                 {
-                    ss.Uncheck();
+                    button.Uncheck();
                 }
                 ++counter;
             }
@@ -85,9 +85,8 @@ public class ScreenLanguage : ScreenBase
         bool twocolumns = (counter % 2 == 0);
         for (int i = 0; i < counter; ++i)
         {
-            UIKeyNavigation k = _children[i].GetComponent<UIKeyNavigation>();
-            int target = -1;
-            target = i - 2;
+            UIKeyNavigation navigation = _children[i].GetComponent<UIKeyNavigation>();
+            int target = i - 2;
             if (i < 2)
             {
                 if (odd && twocolumns)
@@ -107,7 +106,7 @@ public class ScreenLanguage : ScreenBase
                     target = counter - 2;
                 }
             }
-            k.onUp = _children[target].gameObject;
+            navigation.onUp = _children[target].gameObject;
             target = i + 2;
             if (i >= (counter - 2))
             {
@@ -120,7 +119,7 @@ public class ScreenLanguage : ScreenBase
                     target = 1;
                 }
             }
-            k.onDown = _children[target].gameObject;
+            navigation.onDown = _children[target].gameObject;
             if (odd)
             {
                 target = i + 1;
@@ -137,11 +136,11 @@ public class ScreenLanguage : ScreenBase
                     target = 0;
                 }
             }
-            k.onLeft = _children[target].gameObject;
-            k.onRight = _children[target].gameObject;
+            navigation.onLeft = _children[target].gameObject;
+            navigation.onRight = _children[target].gameObject;
             if (i == checkmarktarget)
             {
-                UICamera.selectedObject = k.gameObject;
+                UICamera.selectedObject = navigation.gameObject;
             }
             odd = !odd;
         }
