@@ -40,30 +40,30 @@ public class Stomper : MonoBehaviour
 		}
 
 		Vector3 pos;
-		float pos2;
+		float axisValue;
 
 		if (Angles)
 		{
 			pos = oStomper.transform.localRotation.eulerAngles;
-			pos2 = pos.x;
+			axisValue = pos.x;
 		}
 		else
 		{
 			pos = oStomper.transform.localPosition;
-			pos2 = pos.y;
+			axisValue = pos.y;
 		}
 
 		float delta = direction * (max - min) / Duration;
-		pos2 += delta * Time.deltaTime;
+		axisValue += delta * Time.deltaTime;
 
 		if (Angles)
 		{
-			pos2 = EnforceRangeForAngle(pos2);
+			axisValue = EnforceRangeForAngle(axisValue);
 		}
 
-		Debug.Log("Clamp " + pos2 + " to " + min + "," + max);
-		pos2 = Mathf.Clamp(pos2, min, max);
-		if (pos2 == min || pos2 == max)
+		Debug.Log("Clamp " + axisValue + " to " + min + "," + max);
+		axisValue = Mathf.Clamp(axisValue, min, max);
+		if (axisValue == min || axisValue == max)
 		{
 			direction = -direction;
 
@@ -78,26 +78,26 @@ public class Stomper : MonoBehaviour
 
 		if (Angles)
 		{
-			pos.x = pos2;
+			pos.x = axisValue;
 			oStomper.transform.localRotation = Quaternion.Euler(pos);
 		}
 		else
 		{
-			pos.y = pos2;
+			pos.y = axisValue;
 			oStomper.transform.localPosition = pos;
 		}
 	}
 
-	float EnforceRangeForAngle(float val)
+	float EnforceRangeForAngle(float angle)
 	{
-		while(val < 0)
+		while(angle < 0)
 		{
-			val += 360;
+			angle += 360;
 		}
-		while(val > 360)
+		while(angle > 360)
 		{
-			val -= 360;
+			angle -= 360;
 		}
-		return val;
+		return angle;
 	}
 }
