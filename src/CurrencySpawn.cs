@@ -22,9 +22,6 @@ public class CurrencySpawn : MonoBehaviour, IObjectSpawner
         {
             if (pool.IsObjectTypePooled(type))
             {
-                bool
-                    isValid = true;
-
                 Vector3
                     pos = transform.GetChild(i).position,
                     localPos = transform.GetChild(i).localPosition;
@@ -32,20 +29,21 @@ public class CurrencySpawn : MonoBehaviour, IObjectSpawner
                 Vector3
                     hitPoint = Warpstone.RaycastToGround(pos, 0.0f);
 
-                isValid = FollowGround || pos.y >= hitPoint.y + CurrencySize;
+                bool
+                    isValid = FollowGround || pos.y >= hitPoint.y + CurrencySize;
 
                 if (isValid)
                 {
                     GameObject
-                        ps = pool.GetObjectForType(type, false);
+                        currency = pool.GetObjectForType(type, false);
 
-                    if (ps != null)
+                    if (currency != null)
                     {
-                        ps.transform.position = pos;
-                        ps.transform.rotation = transform.GetChild(i).rotation;
+                        currency.transform.position = pos;
+                        currency.transform.rotation = transform.GetChild(i).rotation;
 
                         DespawnDistance
-                            despawn = ps.GetComponent<DespawnDistance>();
+                            despawn = currency.GetComponent<DespawnDistance>();
 
                         if (despawn != null)
                         {
@@ -53,11 +51,11 @@ public class CurrencySpawn : MonoBehaviour, IObjectSpawner
                         }
                         else
                         {
-                            Debug.LogError("Unable to find the DespawnDistance script on " + ps.name);
+                            Debug.LogError("Unable to find the DespawnDistance script on " + currency.name);
                         }
 
                         Warpstone
-                            wp = ps.GetComponent<Warpstone>();
+                            wp = currency.GetComponent<Warpstone>();
 
                         if (wp != null)
                         {
@@ -65,7 +63,7 @@ public class CurrencySpawn : MonoBehaviour, IObjectSpawner
                         }
                         else
                         {
-                            Debug.LogError("Unable to find the Warpstone script on " + ps.name);
+                            Debug.LogError("Unable to find the Warpstone script on " + currency.name);
                         }
                     }
                 }
