@@ -13,27 +13,27 @@ public class BoulderExplodeVFX : MonoBehaviour
 		ParticleSystem.MainModule pMain;
 		ParticleSystem.MinMaxGradient rockGradient;
 
-		Color clr1 = Tint * 0.78f;
-		Color clr2 = Tint * 0.5f;
-		Color clr3 = Tint * 0.36f;
-		clr1.a = clr2.a = clr3.a = 1;
+		Color lightColor = Tint * 0.78f;
+		Color midColor = Tint * 0.5f;
+		Color darkColor = Tint * 0.36f;
+		lightColor.a = midColor.a = darkColor.a = 1;
 		
 		pMain = oBigRocks.main;
 		rockGradient = pMain.startColor;
-		rockGradient.colorMin = clr1;
-		rockGradient.colorMax = clr3;
+		rockGradient.colorMin = lightColor;
+		rockGradient.colorMax = darkColor;
 		pMain.startColor = rockGradient;
 		
 		pMain = oSmallRocks.main;
 		rockGradient = pMain.startColor;
-		rockGradient.colorMin = clr1;
-		rockGradient.colorMax = clr3;
+		rockGradient.colorMin = lightColor;
+		rockGradient.colorMax = darkColor;
 		pMain.startColor = rockGradient;
 		
 		pMain = oSmallerRocks.main;
 		rockGradient = pMain.startColor;
-		rockGradient.colorMin = clr2;
-		rockGradient.colorMax = clr3;
+		rockGradient.colorMin = midColor;
+		rockGradient.colorMax = darkColor;
 		pMain.startColor = rockGradient;
 
 	}

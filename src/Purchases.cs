@@ -24,7 +24,7 @@ public class Purchases
 
 	public static Purchases Load ()
 	{
-		Purchases purchaseInfo = ResourceManager.DeserializeFromTextFile<Purchases>( "Game/Purchases", true );
-		return purchaseInfo;
+		Purchases purchases = ResourceManager.DeserializeFromTextFile<Purchases>( "Game/Purchases", true );
+		return purchases;
 	}
 }

@@ -6,10 +6,10 @@ public class RandomizeHeight : MonoBehaviour {
 
 	void OnEnable ()
     {
-		float x = Random.Range(MinY, 0.0f);
+		float height = Random.Range(MinY, 0.0f);
 
         Vector3 p = transform.localPosition;
-        p.y = x;
+        p.y = height;
         transform.localPosition = p;
 	}
 }
