@@ -528,7 +528,7 @@ public class Enemy : MonoBehaviour
 
             RandomizeAngularVelocity();
 
-            flyAtCamera = UnityEngine.Random.value <= 0.1f;
+            flyAtCamera = UnityEngine.Random.value <= _towardCameraPct;
 
             if (flyAtCamera)
             {
