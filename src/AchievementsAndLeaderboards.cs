@@ -351,7 +351,7 @@ public class AchievementsAndLeaderboards
     {
         // Level maps linearly onto progress out of 6, clamped to 0–100: level 3 gives 50%, level 6
         // or higher gives 100%, and negative levels give 0%.
-        float percent = Mathf.Clamp01(((float)level) / 6.0f) * 100.0f;
+        float percent = Mathf.Clamp01(level / 6.0f) * 100.0f;
 
         // special case, the thruster only has two levels
         if (upgrade.ToLower() == "thruster")
