@@ -67,9 +67,9 @@ public class ObjectPool : MonoBehaviour
                     else
                     {
                         string prefab_name = bits[0].Trim();
-                        string amount_name = bits[1];
-                        int amount = 0;
-                        bool result = int.TryParse(amount_name, out amount);
+                        string amount_text = bits[1];
+                        int amount;
+                        bool result = int.TryParse(amount_text, out amount);
                         if (!result)
                         {
                             Debug.LogError("Malformed amount " + contents[line] + "  in tuning file " + TuningFile);
@@ -119,7 +119,7 @@ public class ObjectPool : MonoBehaviour
 				    return pooledObject;
 				}
 				else if(!onlyPooled) {
-					GameObject go = (GameObject)GameObject.Instantiate(prefab);
+					GameObject go = GameObject.Instantiate(prefab);
 					// Instantiate gives the copy a "(Clone)" suffix; restoring the prefab name
 					// lets PoolObject find its slot later.
 					go.name = prefab.name;
@@ -243,7 +243,7 @@ public class ObjectPool : MonoBehaviour
 
 		pooledObjects = new List<GameObject>[objectPrefabs.Length];
 		int index = 0;
-		foreach (GameObject	go in objectPrefabs) {
+		foreach (GameObject	prefab in objectPrefabs) {
 			pooledObjects[index] = new List<GameObject>();
 
 			int numToBuffer;
@@ -256,15 +256,15 @@ public class ObjectPool : MonoBehaviour
 				numToBuffer = defaultBufferAmount;
 			}
 
-			if (go == null) {
+			if (prefab == null) {
 				Debug.LogError("Null prefabs are not allowed in object pool " + this.name);
 			}
 
 			// Pool buffered objects.
-			for(int i = 0; go != null && i < numToBuffer; i++) {
-				GameObject obj = (GameObject)GameObject.Instantiate(go);
-				obj.name = go.name;
-				PoolObject(obj);			
+			for(int i = 0; prefab != null && i < numToBuffer; i++) {
+				GameObject instance = GameObject.Instantiate(prefab);
+				instance.name = prefab.name;
+				PoolObject(instance);			
 			}
 			index++;
 		}
@@ -286,7 +286,6 @@ public class ObjectPool : MonoBehaviour
                 Array.Resize(ref amountToBuffer, pooledObjects.Length);
             }
 
-            int count = 0;
             for (int i = 0; i < pooledObjects.Length; i++)
             {
                 // Takes the largest of the current amount, the spares now in the list and the
@@ -294,17 +293,16 @@ public class ObjectPool : MonoBehaviour
                 // slot tuned to 0 is raised to the default and reported even with no spares. Only
                 // spares sitting in the lists are counted, so a peak shows up only after those
                 // objects have been returned.
-                count = Mathf.Max(amountToBuffer[i], pooledObjects[i].Count);
+                int count = Mathf.Max(amountToBuffer[i], pooledObjects[i].Count);
                 count = Mathf.Max(count, defaultBufferAmount);
                 if (count > amountToBuffer[i])
                 {
                     amountToBuffer[i] = count;
-                    string evt = "PoolOverflow";
                     var data = new Dictionary<string, object>();
                     data.Add("level", GameLogic.GetInstance().GetLevelScene());
                     data.Add("prefab", objectPrefabs[i].name);
                     data.Add("count", count);
-                    UnityEngine.Analytics.Analytics.CustomEvent(evt, data);
+                    UnityEngine.Analytics.Analytics.CustomEvent("PoolOverflow", data);
                 }
             }
         }
