@@ -219,7 +219,7 @@ public class GameLogic : FiniteStateMachine<GameLogic.State> {
       if(_progress.done) {
         UIController.GetInstance().HUD.ShowMissionBanner(_mission.Id, _progress.done, progress, false);
       } else {
-        progress = (float)_progress.progress / (float)_mission.IntParam;
+        progress = (float)_progress.progress / _mission.IntParam;
         UIController.GetInstance().HUD.ShowMissionBanner(_mission.Id, _progress.done, progress, true);
       }
       currentState = State.Active;
@@ -377,10 +377,10 @@ public class GameLogic : FiniteStateMachine<GameLogic.State> {
     // Done as soon as progress reaches IntParam.
     _progress.done = _progress.progress >= _mission.IntParam;
     if(_progress.done || _showMission) {
-      float progressSigned = ((float)_progress.progress / (float)_mission.IntParam);
+      float progress = ((float)_progress.progress / _mission.IntParam);
       // The progress display is shown only while the mission is unfinished and the caller asked
       // for it.
-      UIController.GetInstance().HUD.ShowMissionBanner(_mission.Id, _progress.done, progressSigned, includeProgress && !_progress.done);
+      UIController.GetInstance().HUD.ShowMissionBanner(_mission.Id, _progress.done, progress, includeProgress && !_progress.done);
     }
     // Cleared after each check, so one trigger shows the banner once.
     _showMission = false;
