@@ -119,13 +119,13 @@ public class GameState : BaseManager
 	// Replaces the state with the stored one, or a new game when nothing is stored
 	void LoadLocally()
 	{
-		string text = ResourceManager.LoadTextFromFile(StateId);
-		if(text == null)
+		string json = ResourceManager.LoadTextFromFile(StateId);
+		if(json == null)
 		{
 			ResetState(false);
 			return;
 		}
-		_data = ResourceManager.DeserializeFromBuffer<SaveData>(text);
+		_data = ResourceManager.DeserializeFromBuffer<SaveData>(json);
 		DebugLog("Loaded the game state");
 		Updated();
 	}
