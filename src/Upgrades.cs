@@ -49,7 +49,7 @@ public class Upgrades
 
 	public static Upgrades Load ()
 	{
-		Upgrades upgradeInfo = ResourceManager.DeserializeFromTextFile<Upgrades>( "Game/Upgrades", true );
-		return upgradeInfo;
+		Upgrades upgrades = ResourceManager.DeserializeFromTextFile<Upgrades>( "Game/Upgrades", true );
+		return upgrades;
 	}
 }
