@@ -91,10 +91,10 @@ public class ScreenCredits : ScreenBase
 	public void StartCredits()
     {
         file = (TextAsset)Resources.Load("Credits/Credits", typeof(TextAsset));
-        string s = file.ToString();
+        string credits = file.ToString();
         string[] separator = new string[] { "\n" };
 
-        string[] lines = s.Split(separator, StringSplitOptions.None);
+        string[] lines = credits.Split(separator, StringSplitOptions.None);
         var newText = string.Empty;
 
         for (int i = 0; i < lines.Length; i++)
@@ -106,8 +106,8 @@ public class ScreenCredits : ScreenBase
             else if (lines[i].StartsWith("STR_"))
             {
                 lines[i] = Regex.Replace(lines[i], @"\t|\n|\r", string.Empty);
-                string tempLine = Localization.Get(lines[i]);
-                newText += tempLine;
+                string localizedLine = Localization.Get(lines[i]);
+                newText += localizedLine;
             }
             else
             {
