@@ -34,9 +34,9 @@ public class Obstacle : MonoBehaviour {
         if (isDestroyed) { return; }
         if (other.tag == "Player") {
             Player.GetInstance().AddDamage(Damage);
-            float f = Mathf.Clamp((float)Damage, 50, 250) / 200;
-            float duration = Mathf.Lerp(0.1f, 0.3f, f);
-            float amount = Mathf.Lerp(0.05f, 0.2f, f);
+            float damageFactor = Mathf.Clamp((float)Damage, 50, 250) / 200;
+            float duration = Mathf.Lerp(0.1f, 0.3f, damageFactor);
+            float amount = Mathf.Lerp(0.05f, 0.2f, damageFactor);
             GameLogic.GetInstance().GameCamera.CameraShake(duration, amount);
             Destroy();
         } else if (other.tag.StartsWith("Enemy")) {
