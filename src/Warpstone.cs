@@ -55,13 +55,13 @@ public class Warpstone : MonoBehaviour
 
             if (!string.IsNullOrEmpty(ImpactVFX))
             {
-                GameObject temp = MainObjectPool.GetInstance().GetObjectForType(ImpactVFX,false);
+                GameObject effect = MainObjectPool.GetInstance().GetObjectForType(ImpactVFX,false);
                 Vector3 pos = transform.position;
                 pos.z -= 0.5f; // move in front of Wheel
-                temp.transform.position = pos;
+                effect.transform.position = pos;
                 // Parenting to the player keeps the effect on the wheel as it moves.
-                temp.transform.parent = other.transform;
-                VFXUtils.PlayVFX(temp);
+                effect.transform.parent = other.transform;
+                VFXUtils.PlayVFX(effect);
             }
 
             GameLogic.GetInstance().AddCurrency(1);
