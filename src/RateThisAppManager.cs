@@ -78,7 +78,7 @@ public class RateThisAppManager{
 	static void MarkAsRated() {
 		
 		// Any non-empty value counts as rated.
-		GameState.GetInstance().RTAVersion = "1.5.2";
+		GameState.GetInstance().RTAVersion = Version.Number;
 	}
 
 
