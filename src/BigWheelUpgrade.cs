@@ -12,7 +12,7 @@ public class BigWheelUpgrade : DoomwheelUpgrade
 
 	public override void SetVisualsForLevel(int level)
 	{
-		int newLevel = Mathf.Clamp(level, 0, 5);
+		int newLevel = Mathf.Clamp(level, 0, Upgrades.MaxLevels);
 		string matName = "WheelWood" + newLevel;
 
 		Material mat= Resources.Load<Material>(matName);
