@@ -24,7 +24,7 @@ public class Campaign
 
 	public static Campaign Load ()
 	{
-		Campaign campaignInfo = ResourceManager.DeserializeFromTextFile<Campaign>( "Game/Campaign", true );
-		return campaignInfo;
+		Campaign campaign = ResourceManager.DeserializeFromTextFile<Campaign>( "Game/Campaign", true );
+		return campaign;
 	}
 }

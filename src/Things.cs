@@ -27,7 +27,7 @@ public class Things
 
 	public static Things Load ()
 	{
-		Things thingInfo = ResourceManager.DeserializeFromTextFile<Things>( "Game/Things", true );
-		return thingInfo;
+		Things things = ResourceManager.DeserializeFromTextFile<Things>( "Game/Things", true );
+		return things;
 	}
 }
