@@ -266,11 +266,11 @@ public class ButtonPopup : ButtonBase
         {
             int idx = UnityEngine.Random.Range(0, oSplatters.Length);
 
-            Vector3 _localPos = oSplatters[idx].transform.localPosition;
+            Vector3 localPos = oSplatters[idx].transform.localPosition;
             oSplatters[idx].enabled = true;
-            _localPos.x = UnityEngine.Random.Range(SplatterRangeX.x, SplatterRangeX.y);
-            _localPos.z = 0;
-            oSplatters[idx].transform.localPosition = _localPos;
+            localPos.x = UnityEngine.Random.Range(SplatterRangeX.x, SplatterRangeX.y);
+            localPos.z = 0;
+            oSplatters[idx].transform.localPosition = localPos;
 
             UITweener[] tweens = oSplatters[idx].GetComponents<UITweener>();
             for (int j = 0; j < tweens.Length; j++)
