@@ -16,7 +16,7 @@ public class GameColors
     public static Color RestTop 			= Utils.ColorRGB(223, 184, 96, 255);
     public static Color RestBottom 			= Utils.ColorRGB(124, 41, 0, 255);
     	
-    // Locked (was lockedTop, lockedBottom)
+    // Locked state
     public static Color LockTop 			= Utils.ColorRGB(158, 140, 102, 255);
     public static Color LockBottom 			= Utils.ColorRGB(139, 107, 68, 255);
     	
