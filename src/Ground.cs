@@ -60,13 +60,13 @@ public class Ground : RibbonGenerator
 	private int			_remainingSpawns = 0;
 	private float[]		_weightSums;
 
-	private Vector3	backup;
+	private Vector3	_lastBlock;
 	private bool	_wasHole=false;
 
 	protected override void Awake()
 	{
-		var gameObject = GameObject.FindGameObjectWithTag("ObjectPool");
-		_poolLibrary = gameObject.GetComponent<ObjectPool>();
+		var poolObject = GameObject.FindGameObjectWithTag("ObjectPool");
+		_poolLibrary = poolObject.GetComponent<ObjectPool>();
 		if (_poolLibrary == null) {
 			Debug.LogError("Unable to find the object pool for " + name);
 		}
@@ -123,14 +123,14 @@ public class Ground : RibbonGenerator
 	private void InitializeGround() {
 		_wasHole = false;
 		_remainingSpawns = 0;
-		backup = new Vector3(XStartOffset, StartHeight, SideWidth);
+		_lastBlock = new Vector3(XStartOffset, StartHeight, SideWidth);
 		DistanceToReachForNextUniqueGroundPiece = DistanceBetweenUniqueGroundPieces;
 	}
 
 	protected override float GetNextHeight(float current)
 	{
 		float next = current;
-		if (backup.x > StepStart) {
+		if (_lastBlock.x > StepStart) {
 			if( Random.value < StepChance )
 			{
 				float step = Random.Range(StepsMin,StepsMax+1);
@@ -168,7 +168,7 @@ public class Ground : RibbonGenerator
 
 		float lowestY = currentY;
 		for (int s = 0; s < _numberOfSegments; s++) {
-			float ratio = (float)s/(float)_numberOfSegments;
+			float ratio = (float)s/_numberOfSegments;
 			float offset = Mathf.Cos(ratio * Mathf.PI*2)*amplitude - amplitude;
 			float segmentY = currentY + offset + ratio*elevation;
 			lowestY = Mathf.Min(lowestY, segmentY);
@@ -199,10 +199,10 @@ public class Ground : RibbonGenerator
 		{
 			if( Player.GetInstance().transform.localPosition.x > DistanceToReachForNextUniqueGroundPiece )
 			{
-				Vector3 temp = spawn;
+				Vector3 blockPosition = spawn;
 				block = base.GenerateNextBlock(ref spawn, NumberOfGeneratedBlockOptions);
-				temp.y = backup.y;
-				block.transform.position = temp;
+				blockPosition.y = _lastBlock.y;
+				block.transform.position = blockPosition;
 				RegisterBlock(block);
 				
 				bHole = false;
@@ -277,7 +277,7 @@ public class Ground : RibbonGenerator
 			float	amplitude=0.0f;
 			float	elevation=0.0f;
 
-			GetRandomBlock(ref blockWidth, ref amplitude, ref elevation, backup.y, HeightMin, HeightMax, SegmentWidth);
+			GetRandomBlock(ref blockWidth, ref amplitude, ref elevation, _lastBlock.y, HeightMin, HeightMax, SegmentWidth);
 
 			if (bScripted && FlatWhenScripted) {
 				amplitude = 0.0f;
@@ -326,8 +326,8 @@ public class Ground : RibbonGenerator
 				}
 			}
 			
-			float y = backup.y;
-			float z = backup.z;
+			float y = _lastBlock.y;
+			float z = _lastBlock.z;
 			
 			if (bHole) {
 				amplitude = 0.0f;
@@ -344,20 +344,20 @@ public class Ground : RibbonGenerator
 				}
 			}
 
-			generatedBlock.GenerateMesh(backup.y, ref y, ref z, blockWidth,amplitude,elevation,DepthMin,DepthMax,DepthDeltaMax,SideWidth,bHole);
+			generatedBlock.GenerateMesh(_lastBlock.y, ref y, ref z, blockWidth,amplitude,elevation,DepthMin,DepthMax,DepthDeltaMax,SideWidth,bHole);
 			
 			block = go.GetComponent<Block>();
 			block.transform.position = spawn;
 			block.transform.parent = transform;
-			backup.x = spawn.x;
+			_lastBlock.x = spawn.x;
 			spawn.x += block.Width;
-			backup.y = y;
-			backup.z = z;
+			_lastBlock.y = y;
+			_lastBlock.z = z;
 		}
 		
 		if (enemy != null) {
 			Vector3 spawnPoint = spawn;
-			spawnPoint.x = backup.x + Random.Range(spawnable.MinPositionOnSegment,spawnable.MaxPositionOnSegment) * block.Width;
+			spawnPoint.x = _lastBlock.x + Random.Range(spawnable.MinPositionOnSegment,spawnable.MaxPositionOnSegment) * block.Width;
 			spawnPoint.y = HeightMax * 2;
 			RaycastHit hit;
 			LayerMask mask = LayerMask.GetMask("Ground");
