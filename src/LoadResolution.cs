@@ -46,10 +46,8 @@ public class LoadResolution : MonoBehaviour
 	
 	private string GetFullPath( string path, string file)
 	{
-		string workingPath = path;
-		
 		// remove leading / and trailing /
-		workingPath = path.TrimStart( new char[] {'/'});
+		string workingPath = path.TrimStart( new char[] {'/'});
 		workingPath = workingPath.TrimEnd( new char[] {'/'});
 		
 		// create the full path by concatenating everything
