@@ -20,8 +20,8 @@ public class ResourceManager {
 		// Resources.Load returns null for a missing asset, and then null is returned.
 		if(textData != null)
 		{
-			TextReader read = new StringReader(((TextAsset)textData).text);
-			text = read.ReadToEnd();
+			TextReader reader = new StringReader(((TextAsset)textData).text);
+			text = reader.ReadToEnd();
 		}
 		
 		return text;
@@ -39,9 +39,9 @@ public class ResourceManager {
 		if(File.Exists (pathToUse))
 		{
 			//Load and create a string from the server-transferred file
-			TextReader read = new StreamReader(pathToUse);
-			text = read.ReadToEnd();
-			read.Close();
+			TextReader reader = new StreamReader(pathToUse);
+			text = reader.ReadToEnd();
+			reader.Close();
 		}
 		
 		return text;
@@ -50,7 +50,7 @@ public class ResourceManager {
 	public static T DeserializeFromTextFile<T>(string path, bool resource = true){
 		
 		T deserializedObject = default(T);
-		string fileContent = null;
+		string fileContent;
 		
 		if(resource)
 			fileContent = LoadTextFromResources(path);
