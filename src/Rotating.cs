@@ -28,10 +28,10 @@ public class Rotating : MonoBehaviour
     void Update()
     {
         // Clockwise gives a negative step; for example, Duration 2 turns 180 degrees per second.
-        float clockwise = Clockwise ? -1 : 1;
+        float direction = Clockwise ? -1 : 1;
 
         Vector3 rot = _original;
-        _angle += Time.deltaTime * clockwise * (360f / Duration);
+        _angle += Time.deltaTime * direction * (360f / Duration);
         // Keeps the accumulated angle within 0 to 360 so it does not grow without bound.
         if (_angle > 360)
         {
