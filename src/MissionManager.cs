@@ -139,17 +139,17 @@ public class MissionManager : BaseManager
 		string progressPost = "";
 		string progress = "";
 		
-		bool doIt = includeProgress;
+		bool showProgress = includeProgress;
 		if(!includeProgressForSingleRun)
 		{
-			doIt = doIt && !info.SingleRun;
+			showProgress = showProgress && !info.SingleRun;
 		}
 		
-		if(doIt)
+		if(showProgress)
 		{
-			GameState.MissionProgress mp = GameState.GetInstance().GetMissionProgressForRegion(regionId);
+			GameState.MissionProgress missionProgress = GameState.GetInstance().GetMissionProgressForRegion(regionId);
 			
-			progress = Utils.FormatLargeInteger(info.IntParam - mp.progress);
+			progress = Utils.FormatLargeInteger(info.IntParam - missionProgress.progress);
 			progressPost = "_PROGRESS";
 		}
 		
