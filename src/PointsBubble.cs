@@ -61,9 +61,9 @@ public class PointsBubble : MonoBehaviour
         // Set position so it dont go outside bounds
         if (UIController.GetInstance() != null)
         {
-            UIWidget ui = UIController.GetInstance().HUD.GetComponent<UIWidget>();
-            float halfWidth = ui.width * 0.5f;
-            float halfHeight = ui.height * 0.5f;
+            UIWidget hud = UIController.GetInstance().HUD.GetComponent<UIWidget>();
+            float halfWidth = hud.width * 0.5f;
+            float halfHeight = hud.height * 0.5f;
 
             float halfTextWidth = Points.width / 1.5f;
             float halfTextHeight = Points.height / 1.5f;
