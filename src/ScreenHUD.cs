@@ -72,7 +72,7 @@ public class ScreenHUD : ScreenBase
         for (int i = 0; i < NumberPointBubbles; ++i)
         {
             Points[i] = new PointBubbleMap();
-            Points[i].PointBubble = (GameObject)GameObject.Instantiate(PointBubble);
+            Points[i].PointBubble = GameObject.Instantiate(PointBubble);
             Points[i].PointBubble.transform.parent = UIController.GetInstance().RootPanel.transform;
             Points[i].PointBubble.transform.localScale = Vector3.one;
             UITweener tweener = Points[i].PointBubble.GetComponent<UITweener>();
@@ -130,8 +130,8 @@ public class ScreenHUD : ScreenBase
             UITweener tweener = Points[i].PointBubble.GetComponent<UITweener>();
             if (Points[i].Target != null && tweener.enabled)
             {
-                Vector3 v = UIController.GetInstance().TransformGameWorldPositionToUIScreenPosition(Points[i].Target.transform.position, true);
-                Points[i].PointBubble.transform.position = v;
+                Vector3 screenPosition = UIController.GetInstance().TransformGameWorldPositionToUIScreenPosition(Points[i].Target.transform.position, true);
+                Points[i].PointBubble.transform.position = screenPosition;
             }
         }
 	}
@@ -239,8 +239,8 @@ public class ScreenHUD : ScreenBase
             if (tweener.enabled == false)
             {
                 Points[i].Target = target;
-                Vector3 v = UIController.GetInstance().TransformGameWorldPositionToUIScreenPosition(target.transform.position, true);
-                Points[i].PointBubble.transform.position = v;
+                Vector3 screenPosition = UIController.GetInstance().TransformGameWorldPositionToUIScreenPosition(target.transform.position, true);
+                Points[i].PointBubble.transform.position = screenPosition;
                 if (score > 0)
                 {
                     Points[i].PointBubble.GetComponent<UILabel>().text = score.ToString();
@@ -319,11 +319,11 @@ public class ScreenHUD : ScreenBase
 		oDistance.text = Utils.FormatLargeInteger((int)distance);
 		if (distance > 499)
         {
-            int ndistance = (int)distance;
-            int remainder = ndistance % 500;
+            int wholeDistance = (int)distance;
+            int remainder = wholeDistance % 500;
             if (remainder < 50)
             {
-    			oInfo.text = Utils.FormatDistance(ndistance - remainder, false, true);
+    			oInfo.text = Utils.FormatDistance(wholeDistance - remainder, false, true);
                 oInfoBox.gameObject.SetActive(true);
             }
             else
@@ -336,15 +336,15 @@ public class ScreenHUD : ScreenBase
 	private void UpdateFever()
 	{
 		float fever = Player.GetInstance().Fever;
-		int fevert = Player.GetInstance().FeverLevel;
+		int feverLevel = Player.GetInstance().FeverLevel;
 		bool inFever = Player.GetInstance().IsFever;
 
-		bool oldfever = oFeverTween.enabled;
+		bool wasInFever = oFeverTween.enabled;
 
 		oMeter.fillAmount = fever;
-		oLevel.text = fevert.ToString();
+		oLevel.text = feverLevel.ToString();
 
-		if (oldfever && !inFever)
+		if (wasInFever && !inFever)
 		{
             oFeverTween.ResetToBeginning();
             oFeverTween.enabled = false;
@@ -359,7 +359,7 @@ public class ScreenHUD : ScreenBase
             }
 		}
 
-		if (inFever && !oldfever)
+		if (inFever && !wasInFever)
 		{
 			oFeverTween.enabled = true;
 			oFeverTween.PlayForward();
