@@ -110,32 +110,32 @@ public class ScreenMain : ScreenBase
         oCollection.GetComponent<ButtonPopup>().SetLocked(TutorialManager.GetInstance().IsCollectionLocked());
         GameObject selected = null;
         bool show = false;
-        Vector2 where = Vector2.zero;
-        float what = 0.0f;
-        float which = 1.0f;
+        Vector2 position = Vector2.zero;
+        float circleOffset = 0.0f;
+        float xScale = 1.0f;
         if (TutorialManager.GetInstance().PointToPlay())
         {
             show = true;
             selected = oMissions.gameObject;
-            where = oMissions.transform.position;
-            what = -215f;
-            which = -1.0f;
+            position = oMissions.transform.position;
+            circleOffset = -215f;
+            xScale = -1.0f;
         }
         else if (TutorialManager.GetInstance().PointToThings())
         {
             show = true;
             selected = oCollection.gameObject;
-            where = oCollection.transform.position;
-            what = -225f;
-            which = -1.0f;
+            position = oCollection.transform.position;
+            circleOffset = -225f;
+            xScale = -1.0f;
         }
         else if (TutorialManager.GetInstance().PointToWorkshop())
         {
             show = true;
             selected = oWorkshop.gameObject;
-            where = oWorkshop.transform.position;
-            what = -300f;
-            which = -1.0f;
+            position = oWorkshop.transform.position;
+            circleOffset = -300f;
+            xScale = -1.0f;
         }
         else
         {
@@ -143,7 +143,7 @@ public class ScreenMain : ScreenBase
         }
         if (show)
         {
-            UIController.GetInstance().SetTutorialPointer(where, Vector2.zero, which, what);
+            UIController.GetInstance().SetTutorialPointer(position, Vector2.zero, xScale, circleOffset);
             switch (UICamera.currentScheme)
             {
                 case UICamera.ControlScheme.Controller:
