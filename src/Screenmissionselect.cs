@@ -247,9 +247,9 @@ public class ScreenMissionSelect : ScreenBase
                 oMissionBack.color = Utils.DecodeColor(warlordInfo.Color);
 
                 // Mission text formating
-                int mission_num = GameState.GetInstance().GetMissionForRegion(id);
+                int missionId = GameState.GetInstance().GetMissionForRegion(id);
 
-                oMissionText.text = MissionManager.GetInstance().FormatMissionText(mission_num, id, true, false);
+                oMissionText.text = MissionManager.GetInstance().FormatMissionText(missionId, id, true, false);
 
                 GetComponent<BoxCollider>().enabled = true;
 
@@ -374,8 +374,8 @@ public class ScreenMissionSelect : ScreenBase
 
             TutorialManager.GetInstance().BuyRegion();
             WorldMap map = ScrollView.GetComponentInChildren<WorldMap>();
-            int num = map.GetNumUnlocked();
-            AchievementsAndLeaderboards.ClearRegions(num + 1);
+            int unlockedCount = map.GetNumUnlocked();
+            AchievementsAndLeaderboards.ClearRegions(unlockedCount + 1);
         }
         _selection = null;
     }
@@ -581,8 +581,8 @@ public class ScreenMissionSelect : ScreenBase
 
                 if (done)
                 {
-                    string tex = "UI/Textures/" + Device.Resolution.ToUpper() + "/" + Previews[_preview].Image;
-                    oDLC.mainTexture = Resources.Load<Texture>(tex);
+                    string texturePath = "UI/Textures/" + Device.Resolution.ToUpper() + "/" + Previews[_preview].Image;
+                    oDLC.mainTexture = Resources.Load<Texture>(texturePath);
                     _storePreview = Time.time + STORE_PREVIEW;
                 }
 
