@@ -50,23 +50,23 @@ public class WarpShield : DoomwheelUpgrade
         _level = 1;
         SetCharge(0);
 
-        int numUpgrades = 0;
-        int feverUpgraded = 0;
-        int capacityUpgraded = 0;
+        int healthUpgrades = 0;
+        int chargeUpgrades = 0;
+        int durationUpgrades = 0;
 
         if (GameState.GetInstance() != null)
-            GameState.GetInstance().GetUpgradeLevels(ref numUpgrades, ref feverUpgraded, ref capacityUpgraded);
+            GameState.GetInstance().GetUpgradeLevels(ref healthUpgrades, ref chargeUpgrades, ref durationUpgrades);
 
         // Increase fever duration
         float durationIncrement = 0.25f; // +0.25 sec per upgrade
-        // For example, capacityUpgraded 4 gives 5 + 0.25 * 4 = 6 seconds of fever.
-        _feverDuration = FeverDurationBase + durationIncrement * capacityUpgraded;
+        // For example, durationUpgrades 4 gives 5 + 0.25 * 4 = 6 seconds of fever.
+        _feverDuration = FeverDurationBase + durationIncrement * durationUpgrades;
 
         // Decrease the required score for the fever
         float capacityDecrement = 20; // -20 points per upgrade
-        // For example, feverUpgraded 10 gives 1000 - 20 * 10 = 800 points to fill. OnScore divides
+        // For example, chargeUpgrades 10 gives 1000 - 20 * 10 = 800 points to fill. OnScore divides
         // by this value.
-        _feverCapacity = FeverCapacityBase - capacityDecrement * feverUpgraded;
+        _feverCapacity = FeverCapacityBase - capacityDecrement * chargeUpgrades;
     }
 
     public override void OnDamage(ref int damage)
