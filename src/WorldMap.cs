@@ -74,7 +74,7 @@ public class WorldMap : MonoBehaviour
 
         if (shift)
         {
-            GameState.GetInstance().NextRegionToTakeOver = (Regions.Id)UnityEngine.Random.Range(0, 38);
+            GameState.GetInstance().NextRegionToTakeOver = (Regions.Id)UnityEngine.Random.Range(0, (int)Regions.Id.MAX);
             AchievementsAndLeaderboards.ClearMap();
         }
 
@@ -184,14 +184,14 @@ public class WorldMap : MonoBehaviour
 
     private Vector3 GetTargetPosition(UIScrollView scroll, GameObject source)
     {
-        GameObject g = source;
+        GameObject target = source;
 
-        if (g == null)
+        if (target == null)
         {
-            g = highestUnlocked.gameObject;
+            target = highestUnlocked.gameObject;
         }
 
-        Vector3 relativePosition = scroll.transform.worldToLocalMatrix.MultiplyPoint3x4(g.transform.position);
+        Vector3 relativePosition = scroll.transform.worldToLocalMatrix.MultiplyPoint3x4(target.transform.position);
 
         //GetEdge then find the size of the clip
         float mapWidth = Map.width;
@@ -246,14 +246,14 @@ public class WorldMap : MonoBehaviour
         var markers = GetComponentsInChildren<RegionMarker>();
         for (int i = 0; i < markers.Length; i++)
         {
-            var b = markers[i].GetComponentInChildren<ButtonRegion>();
-            if (b != null)
+            var button = markers[i].GetComponentInChildren<ButtonRegion>();
+            if (button != null)
             {
-                if (!b.IsDone())
+                if (!button.IsDone())
                 {
                     DebugLog("Region is not done " + markers[i].name);
                 }
-                done = done && b.IsDone();
+                done = done && button.IsDone();
             }
             else
             {
