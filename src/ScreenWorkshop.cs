@@ -78,11 +78,11 @@ public class ScreenWorkshop : ScreenBase
 		{
 			AchievementsAndLeaderboards.RefreshAchievement("thruster", 100f);
 		}
-		GameObject gameObject = Object.Instantiate(WheelPrefab);
-		_uiDoomwheel = gameObject.GetComponent<UIDoomWheel>();
+		GameObject wheel = Object.Instantiate(WheelPrefab);
+		_uiDoomwheel = wheel.GetComponent<UIDoomWheel>();
 		_uiDoomwheel.AcquireModel();
-		int width = (int)(Device.ResolutionFactor * (float)oWheelRender.width);
-		int height = (int)(Device.ResolutionFactor * (float)oWheelRender.height);
+		int width = (int)(Device.ResolutionFactor * oWheelRender.width);
+		int height = (int)(Device.ResolutionFactor * oWheelRender.height);
 		_rt = new RenderTexture(width, height, 32);
 		if (_rt == null)
 		{
@@ -167,8 +167,7 @@ public class ScreenWorkshop : ScreenBase
 
 	public override void ActionBack()
 	{
-		GameState instance = GameState.GetInstance();
-		instance.SaveLocally();
+		GameState.GetInstance().SaveLocally();
 		base.ActionBack();
 	}
 
@@ -217,28 +216,28 @@ public class ScreenWorkshop : ScreenBase
 	{
 		Upgrades upgrades = Upgrades.Load();
 		Upgrades.UpgradeInfo[] list = upgrades.List;
-		int num = list.Length;
-		int num2 = 0;
+		int count = list.Length;
+		int buttonIndex = 0;
 		oScrollView.ResetPosition();
-		_buttons = new GameObject[num];
+		_buttons = new GameObject[count];
 		oScrollStarter.transform.parent = oTable.transform;
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < count; i++)
 		{
 			if (list[i].devOnly)
 			{
 				continue;
 			}
-			int num3 = list[i].MaxLevel - (list[i].MinLevel - 1);
+			int levelSpan = list[i].MaxLevel - (list[i].MinLevel - 1);
 			switch (list[i].Effect)
 			{
 			case "Health":
-				_healthStep += num3;
+				_healthStep += levelSpan;
 				break;
 			case "WarpCharge":
-				_warpChargeStep += num3;
+				_warpChargeStep += levelSpan;
 				break;
 			case "WarpDuration":
-				_warpDurationStep += num3;
+				_warpDurationStep += levelSpan;
 				break;
 			}
 			int highestUpgradeLevel = GameState.GetInstance().GetHighestUpgradeLevel(list[i].Part);
@@ -246,19 +245,19 @@ public class ScreenWorkshop : ScreenBase
 			{
 				continue;
 			}
-			_buttons[num2] = NGUITools.AddChild(oTable.gameObject, oButtonPrefab);
-			WorkshopItem component = _buttons[num2].GetComponent<WorkshopItem>();
-			if (component != null)
+			_buttons[buttonIndex] = NGUITools.AddChild(oTable.gameObject, oButtonPrefab);
+			WorkshopItem item = _buttons[buttonIndex].GetComponent<WorkshopItem>();
+			if (item != null)
 			{
-				component.SetInfo(list[i], this, oTable, highestUpgradeLevel + 1);
-				num2++;
+				item.SetInfo(list[i], this, oTable, highestUpgradeLevel + 1);
+				buttonIndex++;
 			}
 		}
 		oScrollEnder.transform.parent = oTable.transform;
 		oScrollView.ResetPosition();
-		_healthStep = Mathf.CeilToInt(100f / (float)_healthStep);
-		_warpChargeStep = Mathf.CeilToInt(100f / (float)_warpChargeStep);
-		_warpDurationStep = Mathf.CeilToInt(100f / (float)_warpDurationStep);
+		_healthStep = Mathf.CeilToInt(100f / _healthStep);
+		_warpChargeStep = Mathf.CeilToInt(100f / _warpChargeStep);
+		_warpDurationStep = Mathf.CeilToInt(100f / _warpDurationStep);
 	}
 
 	public void HighlightPart(Upgrades.UpgradeInfo info, bool setToHighest)
@@ -332,13 +331,13 @@ public class ScreenWorkshop : ScreenBase
 		}
 		else
 		{
-			UIDoomWheel.Part part2 = UIDoomWheel.Part.BASE;
-			_uiDoomwheel.HighlightPart(part2, false);
+			UIDoomWheel.Part part = UIDoomWheel.Part.BASE;
+			_uiDoomwheel.HighlightPart(part, false);
 			oDamageDelta.enabled = false;
 			oWarpChargeDelta.enabled = false;
 			oWarpDurationDelta.enabled = false;
 			oLevelBar.gameObject.SetActive(false);
-			_part = part2;
+			_part = part;
 			_partHighlighted = null;
 		}
 		RefreshTutorial();
@@ -401,9 +400,9 @@ public class ScreenWorkshop : ScreenBase
 			}
 			else
 			{
-				Vector3 position2 = _buttons[0].transform.position;
-				Vector2 offset2 = new Vector2(-250f, -38f);
-				UIController.GetInstance().SetTutorialPointer(position2, offset2, -1f, -250f);
+				Vector3 position = _buttons[0].transform.position;
+				Vector2 offset = new Vector2(-250f, -38f);
+				UIController.GetInstance().SetTutorialPointer(position, offset, -1f, -250f);
 			}
 			oScrollView.movement = UIScrollView.Movement.Custom;
 			oScrollView.customMovement = Vector2.zero;
