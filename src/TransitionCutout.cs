@@ -36,11 +36,10 @@ public class TransitionCutout : MonoBehaviour
 	{
 		if (Value != _target)
 		{
-			float num = (FullyOpaque - FullyClear) / Duration * Time.deltaTime;
-			float num2 = 0f;
+			float delta = (FullyOpaque - FullyClear) / Duration * Time.deltaTime;
 			if (Value > _target)
 			{
-				Value -= num;
+				Value -= delta;
 				if (Value <= _target)
 				{
 					Value = _target;
@@ -49,16 +48,16 @@ public class TransitionCutout : MonoBehaviour
 			}
 			else if (Value < _target)
 			{
-				Value += num;
+				Value += delta;
 				if (Value >= _target)
 				{
 					Value = _target;
 					EndAnimation();
 				}
 			}
-			num2 = (Value - FullyClear) / (FullyOpaque - FullyClear);
-			_material.SetFloat("_Step", Value);
-			_material.SetFloat("_Alpha", num2);
+			float alpha = (Value - FullyClear) / (FullyOpaque - FullyClear);
+			_material.SetFloat(_stepName, Value);
+			_material.SetFloat(_alphaName, alpha);
 		}
 	}
 
@@ -68,7 +67,7 @@ public class TransitionCutout : MonoBehaviour
 		if (immediate)
 		{
 			Value = _target;
-			_material.SetFloat("_Step", Value);
+			_material.SetFloat(_stepName, Value);
 		}
 	}
 
