@@ -34,7 +34,7 @@ public class Player : MonoBehaviour {
     private float CurrentMaxVelocity;
     private float TargetMaxVelocity;
 
-    private int jump = 2;
+    private int jump = MAX_JUMP;
     private const int MAX_JUMP = 2;
 
     public float _jumpHoldTime = 0.25f;
@@ -129,7 +129,7 @@ public class Player : MonoBehaviour {
         Body.velocity = Vector3.zero;
 
         isDead = false;
-        jump = 2;
+        jump = MAX_JUMP;
 
         TargetMaxVelocity = MinVelocity;
         CurrentMaxVelocity = TargetMaxVelocity;
@@ -261,9 +261,9 @@ public class Player : MonoBehaviour {
         
         oVisuals.UpdateWheelsSpinning(CurrentMaxVelocity);
 
-        Vector3 vel2 = Body.velocity;
-        vel2.x = CurrentMaxVelocity;
-        Body.velocity = vel2;
+        Vector3 bodyVelocity = Body.velocity;
+        bodyVelocity.x = CurrentMaxVelocity;
+        Body.velocity = bodyVelocity;
 
         if (!colliding)
         {
@@ -301,15 +301,15 @@ public class Player : MonoBehaviour {
 
         if (transform.position.y < 0) 
         {
-            vel2 = Body.velocity;
-            vel2.x = 0;
+            bodyVelocity = Body.velocity;
+            bodyVelocity.x = 0;
 
             if (transform.position.y < -2.0f) 
             {
-                vel2.y = 0;
+                bodyVelocity.y = 0;
             }
 
-            Body.velocity = vel2;
+            Body.velocity = bodyVelocity;
         }
 
         _lastPos = X;
@@ -360,7 +360,7 @@ public class Player : MonoBehaviour {
 
             _groundContacts++;
             _airTime = 0;
-            jump = 2;
+            jump = MAX_JUMP;
         }
         if(Body.velocity.x < 1)
         {
@@ -388,7 +388,7 @@ public class Player : MonoBehaviour {
         get { return _groundContacts > 0; }
     }
 
-    public bool IsJumping() { return jump < 2; }
+    public bool IsJumping() { return jump < MAX_JUMP; }
 
     private void OnCollisionStay(Collision collision)
     {
