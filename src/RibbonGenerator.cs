@@ -31,8 +31,8 @@ public class RibbonGenerator : MonoBehaviour
 
 	protected virtual void Awake()
 	{
-		var gameObject = GameObject.FindGameObjectWithTag("ObjectPool");
-		_poolLibrary = gameObject != null ? gameObject.GetComponent<ObjectPool>() : null;
+		var poolObject = GameObject.FindGameObjectWithTag("ObjectPool");
+		_poolLibrary = poolObject != null ? poolObject.GetComponent<ObjectPool>() : null;
 		if (_poolLibrary == null) {
 			Debug.LogError("Unable to find the object pool for " + name);
 		}
