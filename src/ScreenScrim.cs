@@ -11,12 +11,12 @@ public class ScreenScrim : MonoBehaviour
 
     public UILabel oText;
 
-    private UITexture _script;
+    private UITexture _texture;
     
     private void Awake()
     {
-        _script = GetComponent<UITexture>();
-        if (_script == null)
+        _texture = GetComponent<UITexture>();
+        if (_texture == null)
         {
             Debug.LogError("UITexture not found for scrim");
         }
@@ -25,14 +25,14 @@ public class ScreenScrim : MonoBehaviour
     public void SetToClear()
     {
         DebugLog("ScreenScrim:SetToClear");
-        _script.alpha = 0f;
+        _texture.alpha = 0f;
         _isFading = false;
     }
     
     public void SetToOpaque(bool showText)
     {
         DebugLog("ScreenScrim:SetToOpaque");
-        _script.alpha = 1f;
+        _texture.alpha = 1f;
         _isFading = false;
         oText.enabled = showText;
     }
@@ -83,7 +83,7 @@ public class ScreenScrim : MonoBehaviour
     
     public float GetOpacity()
     {
-        return _script.alpha;
+        return _texture.alpha;
     }
 
     private void DebugLog(string message)
