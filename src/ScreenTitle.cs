@@ -157,7 +157,7 @@ public class ScreenTitle : ScreenBase
                 //only affect the full one
                 StopAnimations(oFull, IdleGroup);
                                 
-                StopAnimations(oWarpstone, 0);
+                StopAnimations(oWarpstone, IdleGroup);
                 oWarpstone.gameObject.SetActive(false);
                 oWheel.gameObject.SetActive(false);
                 oBanner.gameObject.SetActive(false);
