@@ -9,7 +9,7 @@ public class InputRaycastForRenderToTexture : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		float height = Mathf.Tan( (Mathf.Deg2Rad * ingameCamera.fieldOfView) / 2) * quad.localPosition.z * 2;
-		float aspect = (float)Screen.width / (float)Screen.height;
+		float aspect = (float)Screen.width / Screen.height;
 		float width = height * aspect;
 		quad.localScale = new Vector3(width, height);
 	}
@@ -20,7 +20,7 @@ public class InputRaycastForRenderToTexture : MonoBehaviour {
 		Debug.DrawRay(ray.origin, ray.direction*100, Color.green);
 
 		Plane plane = new Plane (quad.transform.forward, quad.transform.position);
-		float distance = 0;
+		float distance;
 		if ( !plane.Raycast(ray, out distance ) ){
 			return new Vector3(float.NaN, float.NaN, float.NaN);
 		}
