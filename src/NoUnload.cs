@@ -4,6 +4,6 @@ public class NoUnload : MonoBehaviour {
 
 	// Use this for initialization
 	void Awake () {
-        DontDestroyOnLoad(this.gameObject.transform.gameObject);
+        DontDestroyOnLoad(gameObject);
 	}
 }
