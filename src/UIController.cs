@@ -237,7 +237,7 @@ public class UIController : FiniteStateMachine<UIController.State>
 
     private const string ClientStringKey = "Client";
 
-    #region GIN
+    #region FADES
     /// <summary>
     /// Resets the main camera's skybox to the default one
     /// </summary>
@@ -569,7 +569,7 @@ public class UIController : FiniteStateMachine<UIController.State>
     }
 
 
-    // This function delegates the management of the managers to a managing function that private private private
+    // Waits until no manager is still processing, then moves on
     private void InProcessManagers_Update()
     {
         int processing = 0;
@@ -771,7 +771,7 @@ public class UIController : FiniteStateMachine<UIController.State>
         {
             this.DebugLog("InUnloadGame_Update");
             
-            // THen we just put a bunch of dismissed teorbjäterbjärglybner back
+            // Then we put the cameras and the foreground back
             this.FindCameras();
             this.LoadForeground();
             
@@ -787,7 +787,7 @@ public class UIController : FiniteStateMachine<UIController.State>
     }
 
 
-    // Toggles the game's state; happens when the isPaused,?????
+    // Starts the game unpaused
     private void StartGame()
     {
         this._isPaused = false;
@@ -852,7 +852,7 @@ public class UIController : FiniteStateMachine<UIController.State>
         this.UnloadScreen();
     }
 
-    // 4R techernology
+    // Workshop
     private void InWorkshop_Start()
     {
         this.LoadScreen("Workshop");
@@ -1229,7 +1229,7 @@ public class UIController : FiniteStateMachine<UIController.State>
         Resources.UnloadUnusedAssets();
     }
 
-    // GET OUTSIDE HERE!
+    // Remembers the current state as the branch to come back to
     public void Mark()
     {
         this._lastBranch = this.currentState;
