@@ -16,7 +16,7 @@ public class SonyBonus : MonoBehaviour
 	public void ActionOK()
 	{
 		GameState instance = GameState.GetInstance();
-		instance.AddCurrency(1000L);
+		instance.AddCurrency(currencyBonus);
 		instance.SonyBonus = true;
 		UIController.GetInstance().UnloadSonyBonus();
 	}
